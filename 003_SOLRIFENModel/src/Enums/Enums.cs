@@ -1,0 +1,35 @@
+using System.Runtime.Serialization;
+
+namespace SOLRIFEN.Model.Enums
+{
+    /// <summary>
+    /// Not a data contract, so it is never serialized as a contract type.
+    /// </summary>
+    public enum DeviceLogLevel
+    {
+        Success,
+        Info,
+        Warning,
+        Error
+    }
+
+    /// <summary>
+    /// Members are serialized by name, so renaming one breaks existing peers.
+    /// </summary>
+    [DataContract(Name = "DevicePlatformType", Namespace = SOLRIFEN.Model.WcfHelper.WCFSERVICE_NAMESPACE_ENROLLMENT)]
+    public enum DevicePlatformType
+    {
+        [EnumMember]
+        NONE,
+        [EnumMember]
+        IOS,
+        [EnumMember]
+        ANDROID,
+        [EnumMember]
+        WINDOWS,
+        [EnumMember]
+        WINDOWS_SILVERLIGHT,
+        [EnumMember]
+        KINDLEFIRE
+    }
+}

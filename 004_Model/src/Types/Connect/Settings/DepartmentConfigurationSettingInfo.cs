@@ -1,0 +1,14 @@
+using System.Runtime.Serialization;
+
+namespace Model.Types.Connect.Settings
+{
+	/// <summary>
+	/// Holds the value as a string; it is not a typed reference.
+	/// </summary>
+	[DataContract(Name = "DepartmentConfigurationSettingInfo", Namespace = "http://mobienrollment.example/schemas")]
+	public class DepartmentConfigurationSettingInfo : ConfigurationSettingInfo
+	{
+		[DataMember(Name = "Value")]
+		public string Value { get; set; }
+	}
+}

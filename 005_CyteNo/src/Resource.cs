@@ -1,0 +1,12 @@
+namespace CyteNo {
+	public partial class Resource {
+		public partial class Style
+		{
+			/// <summary>
+			/// Private constructor blocks instantiation; Style only holds static resource
+			/// identifiers.
+			/// </summary>
+			private Style () {}
+		}
+	}
+}

@@ -1,0 +1,28 @@
+using Android.Content;
+using Android.Locations;
+using Shell.PCL.Helpers;
+using Shell.Droid.PlatformModels;
+using Model.Interfaces;
+using Xamarin.Forms.Platform.Android;
+
+namespace Shell.Droid.PlatformVM {
+	public class DistanceLocationManager : ILocationManager {
+		public void StartLocationUpdates()
+		{
+		}
+
+		public void StopLocationUpdates()
+		{
+		}
+
+		/// <summary>
+		/// Forwards only latitude, longitude and speed. This throws if no handler is subscribed.
+		/// </summary>
+		public void LocationUpadted(Xamarin.Essentials.Location position)
+		{
+			PositionUpdated(new Model.Interfaces.LocationUpdatedEventArgs(new Xamarin.Essentials.Location { Latitude = position.Latitude, Longitude = position.Longitude, Speed = position.Speed }));
+		}
+
+		public event LocationUpdatedEventArgs.PositionUpdated PositionUpdated;
+	}
+}

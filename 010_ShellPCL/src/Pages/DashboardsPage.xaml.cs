@@ -1,0 +1,40 @@
+using Autofac;
+using Model.BusinessLogic;
+using Model.ViewModels;
+using Shell.PCL.Components;
+using Shell.PCL.Logging;
+using Shell.PCL.Pages.CustomItems;
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+namespace Shell.PCL.Pages
+{
+    public partial class DashboardsPage : ContentPage
+    {
+        private AnalyzerViewModel avm;
+        private MenuBusinessLogic dsc;
+        public DashboardsPage()
+        {
+            InitializeComponent();
+            avm = ComponentsContainer.Context.Resolve<AnalyzerViewModel>();
+            dsc = ComponentsContainer.Context.Resolve<MenuBusinessLogic>();
+            
+               
+            this.BindingContext = avm;
+            // Binds by property name; the list refreshes only if Dashboards raises change
+            // notifications.
+            dashboardsListView.SetBinding(ItemsView<Cell>.ItemsSourceProperty, nameof(AnalyzerViewModel.Dashboards));
+            dashboardsListView.ItemTemplate = new DataTemplate(typeof(AnalyzerItem));
+
+
+        }
+        /// <summary>
+        /// Dashboards are reloaded before the pinned items are read.
+        /// </summary>
+        void ReloadTables()
+        {
+            avm.LoadDashboards();
+            dsc.GetPinnedAnalyzerItems();
+        }
+    }
+}

@@ -1,0 +1,20 @@
+using Xamarin.Forms;
+using PortableTools;
+using PortableTools.Pages;
+using Model.Tools;
+using Acr.UserDialogs;
+using Plugin.Connectivity;
+using Syncfusion.SfRotator.XForms;
+
+namespace Shell.PCL.UIComponents.ObjChooser
+{
+	public partial class ObjectChooserView : ShellContentPage
+	{
+        public ObjectChooserView ()
+		{
+			// Must run first; it builds the page's controls from its XAML.
+			InitializeComponent ();
+		}
+	}
+
+}

@@ -1,0 +1,16 @@
+namespace Shell.PCL.ViewCellTemplates {
+    using Xamarin.Forms;
+    using Xamarin.Forms.Xaml;
+    
+    
+    [global::Xamarin.Forms.Xaml.XamlCompilationAttribute(global::Xamarin.Forms.Xaml.XamlCompilationOptions.Compile)]
+    public partial class SettingsIntegerConfigurationCell : global::Xamarin.Forms.ViewCell {
+        
+        /// <summary>
+        /// Numeric keypad entry; the one-way binding keeps typed edits out of Config.Value.
+        /// </summary>
+        public SettingsIntegerConfigurationCell() {
+            this.InitializeComponent();
+        }
+    }
+}
