@@ -71,16 +71,16 @@ namespace SOLRIFEN
 
         #region Logging
 
-        public static void Log(string message, string content, TimeSpan duration, 
-            DeviceLogLevel severity = DeviceLogLevel.Information, string methodInfo = "")
+        public static void Log(string message, string content, TimeSpan duration = default,
+            DeviceLogLevel type = DeviceLogLevel.Information, string methodInfo = "")
         {
-            Instance.Log(message, content, duration, severity, methodInfo);
+            Instance.Log(message, content, duration, type, methodInfo);
         }
 
-        public static void Log(string message, Exception exception, TimeSpan duration,
-            DeviceLogLevel severity = DeviceLogLevel.Error, string methodInfo = "")
+        public static void Log(string message, Exception exception, TimeSpan duration = default,
+            DeviceLogLevel type = DeviceLogLevel.Error, string methodInfo = "")
         {
-            Instance.Log(message, exception, duration, severity, methodInfo);
+            Instance.Log(message, exception, duration, type, methodInfo);
         }
 
         public static void ClearLog()

@@ -6,7 +6,6 @@ using System.Linq;
 using System.Reflection;
 using System.ServiceModel;
 using SOLRIFEN.Model;
-using SOLRIFEN.Model.Control;
 using SOLRIFEN.Model.DB;
 using SOLRIFEN.Model.DeviceManagementService;
 using SOLRIFEN.Model.Enrollment;

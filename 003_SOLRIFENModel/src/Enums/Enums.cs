@@ -10,7 +10,12 @@ namespace SOLRIFEN.Model.Enums
         Success,
         Info,
         Warning,
-        Error
+        Error,
+        // Names the callers use for the same levels.
+        Information = Info,
+        Warn = Warning,
+        Fault = Error,
+        Critical = Error
     }
 
     /// <summary>

@@ -1,5 +1,4 @@
 using SOLRIFEN.Model.Interafces;
-using SOLRIFEN.Model.Internal;
 using SOLRIFEN.Tools;
 using SQLite;
 using System;

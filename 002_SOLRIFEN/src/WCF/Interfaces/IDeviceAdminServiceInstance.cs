@@ -1,10 +1,8 @@
 using SOLRIFEN.Model.DeviceManagementService;
 using SOLRIFEN.Model.Interfaces;
 using SOLRIFEN.Model.Interafces;
-using SOLRIFEN.Model.Misc;
 using SOLRIFEN.Model.SharedTypes.Enrollment;
 using SOLRIFEN.Tools;
-using SOLRIFEN.Tools.DataContract;
 using System;
 using System.ServiceModel;
 using SOLRIFEN.WCF.Tools;

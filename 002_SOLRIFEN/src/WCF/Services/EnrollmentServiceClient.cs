@@ -16,20 +16,7 @@ namespace SOLRIFEN.WCF.Services
         {
         }
 
-        public EnrollmentServiceClient(string endpointConfigurationName)
-            : base(endpointConfigurationName)
-        {
-        }
-
-        public EnrollmentServiceClient(string endpointConfigurationName, string remoteAddress)
-            : base(endpointConfigurationName, remoteAddress)
-        {
-        }
-
-        public EnrollmentServiceClient(string endpointConfigurationName, EndpointAddress remoteAddress)
-            : base(endpointConfigurationName, remoteAddress)
-        {
-        }
+        // This WCF client has no endpoint configuration files, so there are no configuration-name constructors.
 
         public EnrollmentServiceClient(Binding binding, EndpointAddress remoteAddress)
             : base(binding, remoteAddress)
