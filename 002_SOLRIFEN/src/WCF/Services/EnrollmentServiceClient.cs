@@ -71,11 +71,12 @@ namespace SOLRIFEN.WCF.Services
         }
 
         /// <summary>
-        /// Channel and every EnrollDevice call go through this nested channel type.
+        /// Channel and every EnrollDevice call go through the channel WCF builds for the contract.
         /// </summary>
         protected override IEnrollmentService CreateChannel()
         {
-            return new EnrollmentServiceChannel(this);
+            // .NET's WCF client can only Begin/EndInvoke operations that declare an async pattern.
+            return base.CreateChannel();
         }
 
         private class EnrollmentServiceChannel : ChannelBase<IEnrollmentService>, IEnrollmentService

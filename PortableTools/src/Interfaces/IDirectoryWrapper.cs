@@ -1,0 +1,9 @@
+namespace PortableTools.Interfaces
+{
+    public interface IDirectoryWrapper
+    {
+        bool Exists(string path);
+
+        void CreateDirectory(string path);
+    }
+}
