@@ -10,6 +10,7 @@ using System.ServiceModel.Description;
 using Model.Tools;
 using Model.Types.Enrollment;
 using Model.WCF.Services.Connect;
+using SOLRIFEN.WCF.Tools;
 
 namespace AndroidTools.WCF.Connect
 {
@@ -25,23 +26,7 @@ namespace AndroidTools.WCF.Connect
        /// </summary>
        public ConnectServiceClient() { }
 
-        public ConnectServiceClient(string endpointConfigurationName)
-            : base(endpointConfigurationName)
-        {
-
-        }
-
-        public ConnectServiceClient(string endpointConfigurationName, string remoteAddress)
-            : base(endpointConfigurationName, remoteAddress)
-        {
-
-        }
-
-        public ConnectServiceClient(string endpointConfigurationName, EndpointAddress remoteAddress)
-            : base(endpointConfigurationName, remoteAddress)
-        {
-
-        }
+        // This WCF client has no endpoint configuration files, so there are no configuration-name constructors.
 
         public ConnectServiceClient(Binding binding, EndpointAddress remoteAddress)
             : base(binding, remoteAddress)
@@ -52,7 +37,7 @@ namespace AndroidTools.WCF.Connect
 
         public IConnectService CreateDefault(ElranexServiceHeader elranexServiceHeader, string elranexServiceName)
         {
-            Binding binding = WcfHelper.CreateInternalBasicHttpsBinding();
+            Binding binding = WcfHelper.CreateInternalBasicHttpBinding();
             EndpointAddress address = WcfHelper.GetEndpointAddressFromElranexServiceName(elranexServiceName);
 
             ConnectServiceClient client = new ConnectServiceClient(binding, address);
@@ -65,7 +50,7 @@ namespace AndroidTools.WCF.Connect
 
             // Added without a Contains check; a second ElranexEndpointBehavior on one client would
             // make Add throw on the duplicate key, so this runs once per new client.
-            behaviors.Add(new ElranexEndpointBehavior() { ElranexServiceHeader = client.ElranexServiceHeader });
+            behaviors.Add(new Model.WCF.Helpers.ElranexEndpointBehavior() { ElranexServiceHeader = client.ElranexServiceHeader });
 
             if (!behaviors.Contains(typeof(ClientCredentials)))
             {

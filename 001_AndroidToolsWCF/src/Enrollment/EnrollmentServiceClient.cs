@@ -5,6 +5,7 @@ using System.ServiceModel.Channels;
 using Model.Types.Enrollment;
 using Model.WCF.Helpers;
 using Model.WCF.Services.Enrollment;
+using SOLRIFEN.WCF.Tools;
 
 namespace AndroidTools.WCF.Enrollment
 {
@@ -14,28 +15,12 @@ namespace AndroidTools.WCF.Enrollment
     public class EnrollmentServiceClient : ClientBase<IEnrollmentService>, IEnrollmentService, IDisposable
     {
         public EnrollmentServiceClient()
-            : base(WcfHelper.CreateInternalBasicHttpsBinding(), WcfHelper.GetEndpointAddressFromElranexServiceName("https://localhost"))
+            : base(WcfHelper.CreateInternalBasicHttpBinding(), WcfHelper.GetEndpointAddressFromElranexServiceName("https://localhost"))
         {
 
         }
 
-        public EnrollmentServiceClient(string endpointConfigurationName)
-            : base(endpointConfigurationName)
-        {
-
-        }
-
-        public EnrollmentServiceClient(string endpointConfigurationName, string remoteAddress)
-            : base(endpointConfigurationName, remoteAddress)
-        {
-
-        }
-
-        public EnrollmentServiceClient(string endpointConfigurationName, EndpointAddress remoteAddress)
-            : base(endpointConfigurationName, remoteAddress)
-        {
-
-        }
+        // This WCF client has no endpoint configuration files, so there are no configuration-name constructors.
 
         public EnrollmentServiceClient(Binding binding, EndpointAddress remoteAddress)
             : base(binding, remoteAddress)
@@ -49,7 +34,7 @@ namespace AndroidTools.WCF.Enrollment
         /// </summary>
         public IEnrollmentService CreateDefault(string elranexServiceName)
         {
-            Binding binding = WcfHelper.CreateInternalBasicHttpsBinding();
+            Binding binding = WcfHelper.CreateInternalBasicHttpBinding();
             EndpointAddress address = WcfHelper.GetEndpointAddressFromElranexServiceName(elranexServiceName);
 
             EnrollmentServiceClient client = new EnrollmentServiceClient(binding, address);

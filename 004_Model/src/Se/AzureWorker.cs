@@ -9,6 +9,7 @@ using System.IO;
 using System.Linq;
 using System.Threading.Tasks;
 using PCLStorage;
+using FileAccess = PCLStorage.FileAccess;
 
 namespace Model.Se
 {

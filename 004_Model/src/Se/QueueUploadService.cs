@@ -7,14 +7,10 @@ using System.Linq;
 
 using Model.Tools;
 using Model.Interfaces;
-using Model.Console;
 using Model.Print;
 using Shell.PCL.Components;
 using PCLStorage;
-using Model.Store;
-using Model.Store.Interfaces;
 using System.Reflection;
-using Model.Se.Interfaces;
 using Model.Types;
 using AppDomain.Abstractions;
 

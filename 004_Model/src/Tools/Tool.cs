@@ -21,14 +21,11 @@ using Xamarin.Essentials;
 using Plugin.Connectivity;
 using System.IO;
 using AppDomain.Abstractions;
-using Plugin.Settings;
-using Plugin.Settings.Abstractions;
 using Model.ViewModels;
 using System.IO.Compression;
 using Model.Types.AppConfig;
 using Model.Interfaces;
 using Model.Helpers;
-using Model.ViewModels.StaticData;
 using SQLite;
 using Plugin.SimpleAudioPlayer;
 using System.Collections.Generic;
@@ -208,7 +205,7 @@ namespace Model.Tools
             });
         }
 
-        public static void WriteExceptionMessagesToOutputBox(Exception e)
+        public static void WriteExceptionMessagesToOutputBox(this Exception e)
         {
         }
 
@@ -676,7 +673,7 @@ namespace Model.Tools
         /// <summary>
         /// Lazy; the first element seen for each key wins and source order is kept.
         /// </summary>
-        public static IEnumerable<TSource> DistinctBy<TSource, TKey>(this IEnumerable<TSource> source, Func<TSource, TKey> keySelector)
+        public static IEnumerable<TSource> DistinctBy<TSource, TKey>(IEnumerable<TSource> source, Func<TSource, TKey> keySelector)
         {
             var seenKeys = new HashSet<TKey>();
             foreach (TSource element in source)

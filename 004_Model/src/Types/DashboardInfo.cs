@@ -42,7 +42,7 @@ namespace Model.Types
         public bool PublicDashboard { get; set; }
 
         public string DashboardName { get; set; }
-        public SOLRIFEN.Model.SharedTypes.Enrollment.DashboardOrientation DashboardOrientation { get; set; }
+        public DashboardOrientation DashboardOrientation { get; set; }
 
         public string Url
         {

@@ -4,6 +4,7 @@ using System.Linq;
 using System.Threading.Tasks;
 using Autofac;
 using SOLRIFEN.Model.SharedTypes.Enrollment;
+using SOLRIFEN.Model.SharedTypes.Enrollment.ApplicationConfigurations;
 using Model.Interfaces;
 using Model.Types;
 using Model.Types.AppConfig;
@@ -11,12 +12,12 @@ using Model.Tools;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 using DeviceLogLevel = SOLRIFEN.Model.Enums.DeviceLogLevel;
-using SOLRIFEN = SOLRIFEN.Solrifen;
 using EnrollmentResult = Model.Types.Enrollment.EnrollmentResult;
 using ElranexServiceInfo = Model.Types.Enrollment.ElranexServiceInfo;
 
 namespace Model.ViewModels {
-	public class EnrollLoginViewModel : ViewModelBase {
+	using SOLRIFEN = SOLRIFEN.Solrifen;
+	public class EnrollLoginViewModel : PortableTools.MVVMHelpers.BaseViewModel {
 		protected SettingsViewModel settingsViewModel;
 
 		private bool _isEnrolling;

@@ -7,7 +7,6 @@ using System.Windows.Input;
 using Acr.UserDialogs;
 using SOLRIFEN.Model.Internal;
 using SOLRIFEN.Tools;
-using SOLRIFEN.Tools.Interfaces;
 using PortableTools.MVVMHelpers;
 using Model.Tools;
 using Xamarin.Forms;
@@ -93,7 +92,7 @@ namespace Model.ViewModels {
 						}
 					});
 
-					Languages = new ObservableCollection<Language>(distinctLanguages ?? new List<Internal.Language>());
+					Languages = new ObservableCollection<Language>(distinctLanguages ?? new List<Language>());
 
 					HideLoadingIndicator();
 				} catch (Exception) {

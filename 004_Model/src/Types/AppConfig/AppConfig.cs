@@ -58,6 +58,13 @@ namespace Model.Types.AppConfig
         }
 
         /// <summary>
+        /// Typed form of GetConfigValue (T is always given, never inferred): a value that is not a T
+        /// gives defaultValue.
+        /// </summary>
+        public static T GetConfigValue<T>(string formattedConfigKey, ConfigKeyType type, object defaultValue) =>
+            GetConfigValue(formattedConfigKey, type, defaultValue) is T value ? value : (T)defaultValue;
+
+        /// <summary>
         /// Returns true as soon as the module exists, even if the feature or setting is missing. A
         /// missing feature throws NullReferenceException on the chained Settings access. A missing
         /// setting reaches GetKeyValueFromSettingBasedOnType and throws ArgumentNullException, so

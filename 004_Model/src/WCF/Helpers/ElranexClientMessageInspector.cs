@@ -3,6 +3,7 @@ using System.ServiceModel.Channels;
 using System.ServiceModel;
 
 using Model.Interfaces;
+using SOLRIFEN.WCF.Tools;
 
 namespace Model.WCF.Helpers
 {

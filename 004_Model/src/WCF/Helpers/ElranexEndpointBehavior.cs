@@ -4,6 +4,7 @@ using System.ServiceModel.Dispatcher;
 using System.Collections.Generic;
 using System.Reflection;
 using Model.Interfaces;
+using SOLRIFEN.WCF.Tools;
 
 namespace Model.WCF.Helpers
 {

@@ -14,6 +14,7 @@ using Model.Types;
 using Shell.PCL.Components;
 
 using System.ServiceModel;
+using SOLRIFEN.WCF.Tools;
 
 namespace Model.WCF.Services
 {
@@ -51,7 +52,7 @@ namespace Model.WCF.Services
 
                     DeviceID = myDeviceInfoTool.GetOrCreateDeviceId(),
                     DeviceName = myDeviceInfoTool.DeviceName,
-                    DevicePlatform = myDeviceInfoTool.SystemVersion,
+                    DevicePlatform = SOLRIFEN.Model.Enums.DevicePlatformType.ANDROID,
                 },
                 connectServiceURLPref.PrefValue);
         }
@@ -75,7 +76,7 @@ namespace Model.WCF.Services
 
                 DeviceID = myDeviceInfoTool.GetOrCreateDeviceId(),
                 DeviceName = myDeviceInfoTool.DeviceName,
-                DevicePlatform = myDeviceInfoTool.SystemVersion,
+                DevicePlatform = SOLRIFEN.Model.Enums.DevicePlatformType.ANDROID,
             },
             timeMaterialServiceURLPref.PrefValue);
         }
