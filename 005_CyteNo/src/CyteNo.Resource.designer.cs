@@ -12,6 +12,22 @@ namespace CyteNo
 			}
 		}
 		
+		public partial class String
+		{
+			
+			// aapt resource value: 0x7f0f0000
+			public static int lb_barcode_intent_filter_action = 2131689472;
+			
+			static String()
+			{
+				global::Android.Runtime.ResourceIdManager.UpdateIdValues();
+			}
+			
+			private String()
+			{
+			}
+		}
+		
 		public class Xml
 		{
 			

@@ -5,7 +5,6 @@ using Model.Types;
 using Model.ViewModels;
 using Elranex.Printing.ServiceCalls.Interface;
 using Shell.PCL.Components;
-using Shell.PCL.Helpers.Tools;
 
 namespace Elranex.Printing.ServiceCalls
 {

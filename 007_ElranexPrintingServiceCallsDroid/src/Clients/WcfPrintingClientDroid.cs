@@ -1,3 +1,4 @@
+using System.Linq;
 using System.ServiceModel.Description;
 
 using SOLRIFEN.WCF.Tools;
@@ -18,14 +19,14 @@ namespace Elranex.Printing.ServiceCalls.Droid.Clients
             var service = new WcfPrintService(printingBinding, endpointAdress) { ElranexServiceHeader = elranexServiceHeader };
             // Passes the same header to the endpoint behavior so it matches the one set on the
             // service.
-            service.Endpoint.Behaviors.Add(new ElranexEndpointBehavior { ElranexServiceHeader = service.ElranexServiceHeader });
+            service.Endpoint.EndpointBehaviors.Add(new ElranexEndpointBehavior { ElranexServiceHeader = service.ElranexServiceHeader });
             // Adds client credentials only when none exist, so a credential behavior is never
             // added twice.
-            var c = service.Endpoint.Behaviors.Find<ClientCredentials>();
+            var c = service.Endpoint.EndpointBehaviors.OfType<ClientCredentials>().FirstOrDefault();
             if (c == null)
             {
                 c = new ClientCredentials();
-                service.Endpoint.Behaviors.Add(c);
+                service.Endpoint.EndpointBehaviors.Add(c);
             }
             return service;
         }

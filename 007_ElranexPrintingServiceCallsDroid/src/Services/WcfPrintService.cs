@@ -15,11 +15,7 @@ namespace Elranex.Printing.ServiceCalls.Droid.Services
   {
     public WcfPrintService() { }
 
-    public WcfPrintService(string endpointConfigurationName) : base(endpointConfigurationName) { }
-
-    public WcfPrintService(string endpointConfigurationName, string remoteAddress) : base(endpointConfigurationName, remoteAddress) { }
-
-    public WcfPrintService(string endpointConfigurationName, EndpointAddress remoteAddress) : base(endpointConfigurationName, remoteAddress) { }
+    // This WCF client has no endpoint configuration files, so there are no configuration-name constructors.
 
     public WcfPrintService(System.ServiceModel.Channels.Binding binding, EndpointAddress remoteAddress) : base(binding, remoteAddress) { }
 
