@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Runtime.Serialization;
-using Elranex.Views.Inventory.iPhone.Model.Inventory_Service.Types;
 using Xamarin.Forms;
 using SOLRIFEN.Tools;
 using System.IO;

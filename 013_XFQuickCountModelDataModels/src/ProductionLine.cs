@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Runtime.Serialization;
 using Model.Tools;
-using Elranex.Views.Inventory.iPhone.Model.Inventory_Service.Types;
 
 namespace XF.QuickCount.Model.DataModels
 {

@@ -1,6 +1,8 @@
+using System.Linq;
 using SOLRIFEN.WCF.Tools;
 using Model.WCF;
 using Model.WCF.Helpers;
+using ElranexEndpointBehavior = SOLRIFEN.WCF.Tools.ElranexEndpointBehavior; // 004 has one too; SOLRIFEN's carries the SOLRIFEN header
 using XF.QuickCount.ServiceCalls.Droid.Service;
 using XF.QuickCount.ServiceCalls.Interfaces;
 using ServiceModel = System.ServiceModel;
@@ -29,15 +31,15 @@ namespace XF.QuickCount.ServiceCalls.Droid.Clients
 
             // The behavior gets the same header object the client holds, so both refer to one
             // header instance.
-            client.Endpoint.Behaviors.Add(new ElranexEndpointBehavior { ElranexServiceHeader = client.ElranexServiceHeader});
+            client.Endpoint.EndpointBehaviors.Add(new ElranexEndpointBehavior { ElranexServiceHeader = client.ElranexServiceHeader});
 
             // A ClientCredentials behavior is added only when the endpoint has none, so callers
             // can always set credentials through it and no duplicate behavior is added.
-            Description.ClientCredentials credentials = client.Endpoint.Behaviors.Find<Description.ClientCredentials>();
+            Description.ClientCredentials credentials = client.Endpoint.EndpointBehaviors.OfType<Description.ClientCredentials>().FirstOrDefault();
             if (credentials == null)
             {
                 credentials = new Description.ClientCredentials();
-                client.Endpoint.Behaviors.Add(credentials);
+                client.Endpoint.EndpointBehaviors.Add(credentials);
             }
 
             return client;
