@@ -3,8 +3,8 @@ using SQLite;
 namespace Model.Types
 {
     /// <summary>
-    /// Names of the settings kept as Preference rows. Some names are written by one part and read
-    /// by another under a different name (see EnrollmentKey/Enrolled, InventoryUrl, PrintServiceURL).
+    /// Names of the settings kept as Preference rows. Where parts name the same setting
+    /// differently, the other names are aliases of the one the enrollment writes.
     /// </summary>
     public enum SettingsKey
     {
@@ -20,17 +20,12 @@ namespace Model.Types
         ServiceServiceUrl,
         PrintServiceURL,
         ComeAndGoServiceURL,
-        InventoryWcfService,
-        PrintReportsToServerWcfUrl,
         QuickCountPrintingServerUrl,
         // Enrollment
         OrginazationsId,
         CompanyId,
         EnrollmentKey,
         Enrolled,
-        EnrollKey,
-        EnrollNumber,
-        SolrifenEnrollmentKey,
         // User
         EmployeeNumber,
         UserName,
@@ -51,7 +46,13 @@ namespace Model.Types
         DefaultPrinterSerial,
         DefaultPrinterType,
         DefaultTicketPrinter,
-        RemotePrinter
+        RemotePrinter,
+        // Other names of the settings above (aliases last, so they do not shift the numbers)
+        InventoryWcfService = InventoryUrl,
+        PrintReportsToServerWcfUrl = PrintServiceURL,
+        EnrollKey = EnrollmentKey,
+        EnrollNumber = Enrolled,
+        SolrifenEnrollmentKey = EnrollmentKey
     }
 
     public enum PrefType
