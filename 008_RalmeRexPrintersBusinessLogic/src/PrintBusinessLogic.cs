@@ -784,7 +784,7 @@ namespace RalmeRex.Printers.BusinessLogic
 
                 data = _prntServ.ExecuteReportToByteArray(rep , ReportExportFormat.Png);
                 // Every call overwrites the same file in the documents folder.
-                fw.WriteAllBytes(Path.Combine(Model.Tools.Tool.DocumentsPath, "test.png"), data);
+                fw.WriteAllBytes(Path.Combine(Tool.DocumentsPath, "test.png"), data);
             }
             catch (Exception ex)
             {

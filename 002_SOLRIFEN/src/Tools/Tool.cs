@@ -8,7 +8,7 @@ using System.Text;
 
 namespace SOLRIFEN.Tools
 {
-    public static class Tool
+    internal static class Tool
     {
         /// <summary>Copies the values of the readable source properties to the writable target properties of the same name.</summary>
         public static void SetProperties(object source, object target)

@@ -1,6 +1,5 @@
 using System;
 using Shell.PCL.Controls;
-using Shell.PCL.Plugins;
 using Xamarin.Forms;
 
 namespace Shell.PCL.Controls {

@@ -1,4 +1,3 @@
-using SOLRIFEN.UI.ML;
 using Xamarin.Forms.Xaml;
 
 namespace Shell.PCL.DefaultResources {

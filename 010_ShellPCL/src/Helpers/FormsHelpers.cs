@@ -6,14 +6,9 @@ using Model.Types;
 using Model.Interfaces;
 using Autofac;
 using System.Linq;
-using Model.Models;
 using SOLRIFEN.Model;
-using Shell.PCL.Models;
-using Model.Models.DTO;
 using Model.ViewModels;
 using Shell.PCL.Components;
-using Model.Models.VehicleAndCarrier;
-using Shell.PCL.Components.Interfaces;
 using Model;
 
 namespace Shell.PCL.Helpers

@@ -4,7 +4,6 @@ using Model.Tools;
 using Shell.PCL.Helpers;
 using Shell.PCL.Pages.CustomItems;
 using Shell.PCL.ViewModels;
-using Syncfusion.SfRotator.XForms;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 

@@ -2,7 +2,6 @@ using Autofac;
 using Model.BusinessLogic;
 using Model.ViewModels;
 using Shell.PCL.Components;
-using Shell.PCL.Logging;
 using Shell.PCL.Pages.CustomItems;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;

@@ -5,8 +5,6 @@ using Model.BusinessLogic;
 using Model.Interfaces;
 using Model.Tools;
 using Shell.PCL.Components;
-using Shell.PCL.Enums;
-using Shell.PCL.Logging;
 using Shell.PCL.Pages.CustomItems;
 using Shell.PCL.ViewModels;
 using Xamarin.Forms;

@@ -124,7 +124,7 @@ namespace Shell.PCL.Pages
                         // only after the loading dialog has been hidden.
                         Task.Factory.StartNew(() =>
                         {
-                            Application.Current.MainPage = new LoginPage();
+                            ComponentsContainer.Context.Resolve<PortableTools.MVVMHelpers.Services.IViewModelManager>().NavigateToDestructive<ViewModels.LoginViewModel>();
                         },
                         System.Threading.CancellationToken.None,
                         TaskCreationOptions.PreferFairness,

@@ -1,11 +1,8 @@
 using Model;
 using Model.Tools;
-using Shell.PCL.Elements;
 using Xamarin.Forms;
 using Xamarin.Forms.StyleSheets;
 using Xamarin.Forms.Xaml;
-using ParamType = Model.Tools.Constants.GlobalParamType;
-using DataType = Model.Tools.Constants.DataType;
 
 namespace Shell.PCL.Pages
 {

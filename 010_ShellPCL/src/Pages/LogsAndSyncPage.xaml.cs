@@ -62,6 +62,7 @@ namespace Shell.PCL.Pages
             logsListView.ItemTemplate = new DataTemplate(typeof(LogItem));
             logsListView.ItemTapped += (sender, e) =>
             {
+                Tool.SelectedLog = (SOLRIFEN.Model.DeviceManagementService.DeviceLog)e.Item;
                 Device.BeginInvokeOnMainThread(() =>
                 {
                     ShowSpinner();

@@ -1,21 +1,19 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using Autofac;
 using SOLRIFEN.Tools;
 using Model.Exceptions;
 using Model.Interfaces;
 using Model.Tools;
 using Model.Types;
-using Model.ViewModels.WhiteBoxProd;
 using Shell.PCL.Components;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using SOLRIFEN.MsgQueue.Core;
 using Model;
 using Shell.PCL.Controls;
 using Model.BusinessLogic;
 using Shell.PCL.Helpers;
-using Shell.PCL.Forms;
 using Shell.PCL.Pages.CustomItems;
 
 namespace Shell.PCL.Pages

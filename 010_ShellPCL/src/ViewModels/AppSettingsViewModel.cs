@@ -8,7 +8,6 @@ using Model.Interfaces;
 using Model.Tools;
 using Model.Types;
 using Model.Types.AppConfig;
-using Model.Types.EntityTypes;
 using Model.ViewModels;
 using PortableTools.MVVMHelpers;
 using Xamarin.Forms;

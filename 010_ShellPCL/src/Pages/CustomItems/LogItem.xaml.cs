@@ -1,9 +1,5 @@
 using Model;
-using Model.Models;
-using Shell.PCL.Manager;
-using Shell.PCL.Services;
 using Shell.PCL.ViewModels;
-using Shell.PCL.Views.Log;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 

@@ -1,7 +1,6 @@
 using System.Collections.ObjectModel;
 using System.ComponentModel;
 using System.Xml.Serialization;
-using Model.Models;
 using Model.Types;
 
 namespace Shell.PCL.Pages.CustomItems

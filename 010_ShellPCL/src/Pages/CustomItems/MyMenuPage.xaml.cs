@@ -16,7 +16,6 @@ using Xamarin.Forms.Internals;
 using System.Collections.Generic;
 using SOLRIFEN;
 using SOLRIFEN.Tools;
-using Model.ExtDataMapping;
 
 namespace Shell.PCL.Pages.CustomItems
 {

@@ -4,7 +4,6 @@ using PortableTools.Pages;
 using Model.Tools;
 using Acr.UserDialogs;
 using Plugin.Connectivity;
-using Syncfusion.SfRotator.XForms;
 
 namespace Shell.PCL.UIComponents.ObjChooser
 {
