@@ -23,6 +23,10 @@ namespace Shell.Droid
 
         public void Init(Android.App.Activity activity)
         {
+            // SOLRIFEN's own platform services; its databases open through ISQLite on first touch of Solrifen.
+            SOLRIFEN.Tools.Instance.Register<SOLRIFEN.Model.Interafces.ISQLite>(() => new SQLite_Android());
+            SOLRIFEN.Tools.Instance.Register<SOLRIFEN.Model.Interafces.IPlatform>(() => new PlatformViewModel());
+
             //Swap out the SQLite platform
             //Using the Singlinstance means theis will only get injected ONCE!
 
@@ -56,7 +60,7 @@ namespace Shell.Droid
             _builder.RegisterType<AndroidTools.Wrappers.SystemTimerWrapper>().As<PortableTools.Interfaces.ISystemTimer>();
 
             //Register Pages
-            _builder.RegisterType<Shell.PCL.Pages.LoginPage>().SingleInstance();
+            _builder.RegisterType<Shell.PCL.Views.LoginView>().SingleInstance();
             _builder.RegisterType<Shell.Droid.Helpers.ConfirmOnExit>().As<Shell.PCL.Helpers.IConfirmOnExit>();
 
             //Platform Init Calls
@@ -171,10 +175,10 @@ namespace Shell.Droid
                 Android.Util.TypedValue typedValue = new Android.Util.TypedValue();
                 activity.Theme.ResolveAttribute(Resource.Attribute.colorAccent, typedValue, true);
                 Android.Graphics.Color color = new Android.Graphics.Color(typedValue.Data);
-                // Accent is a non-public static property, so it is found by reflection. If it is
+                // Accent is a static property with a non-public setter, so it is set by reflection. If it is
                 // not found, property is null and SetValue throws, which the empty catch swallows
                 // and the default accent stays.
-                System.Reflection.PropertyInfo property = typeof(Xamarin.Forms.Color).GetProperty("Accent", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic);
+                System.Reflection.PropertyInfo property = typeof(Xamarin.Forms.Color).GetProperty("Accent", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.Public);
                 // Android channels run from 0 to 255 and Forms channels from 0 to 1, so each is
                 // divided by 255; for example, R = 255 becomes 1.0 and 128 becomes about 0.502.
                 Xamarin.Forms.Color xamColor = new Xamarin.Forms.Color(((double)color.R) / 255, ((double)color.G) / 255, ((double)color.B) / 255, ((double)color.A) / 255);
@@ -216,12 +220,12 @@ namespace Shell.Droid
         public void Initialize(string enrollment)
         {
             // Enrollment is passed straight through to the SOLRIFEN library.
-            SOLRIFEN.Android.Solrifen.Initialize(enrollment);
+            SOLRIFEN.Solrifen.Initialize(enrollment);
         }
 
         public void Uninitialize()
         {
-            SOLRIFEN.Android.Solrifen.UnInitialize();
+            SOLRIFEN.Solrifen.UnInitialize();
         }
     }
 }

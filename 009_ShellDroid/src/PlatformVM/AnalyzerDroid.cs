@@ -1,7 +1,5 @@
 using Autofac;
-using Microsoft.WindowsAzure.Storage.File;
 using Shell.Droid.Helpers;
-using Shell.Droid.PlatformModels;
 using Shell.PCL.Components;
 using System;
 using System.Collections.Generic;

@@ -1,5 +1,6 @@
 using Shell.PCL.Helpers;
 
+[assembly: Xamarin.Forms.Dependency(typeof(Shell.Droid.PlatformVM.AndroidMethods))]
 namespace Shell.Droid.PlatformVM
 {
     public class AndroidMethods : IAndroidMethods

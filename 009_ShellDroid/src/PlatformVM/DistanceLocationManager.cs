@@ -1,7 +1,5 @@
 using Android.Content;
-using Android.Locations;
 using Shell.PCL.Helpers;
-using Shell.Droid.PlatformModels;
 using Model.Interfaces;
 using Xamarin.Forms.Platform.Android;
 

@@ -46,7 +46,7 @@ namespace Shell.Droid.PlatformVM
             // list and only re-read pin state from the database.
             if (_menuItemTypes?.Count <= 0)
             {
-                var assemblies = AppDomain.CurrentDomain.GetAssemblies()
+                var assemblies = System.AppDomain.CurrentDomain.GetAssemblies()
                     .OrderBy(i => i.FullName)
                     .Where(a => !(a.ManifestModule is ModuleBuilder)).ToList();
                 _menuItemTypes = assemblies.SelectMany(s => s.ExportedTypes)
@@ -187,7 +187,7 @@ namespace Shell.Droid.PlatformVM
 
         public List<HomeMenuItem> GetFixedMenuItems()
         {
-            return AppDomain.CurrentDomain.GetAssemblies()
+            return System.AppDomain.CurrentDomain.GetAssemblies()
                 .Where(a => !(a.ManifestModule is ModuleBuilder)).SelectMany(s => s.ExportedTypes)
                 .Where(p => typeof(IFixedMenuItem).IsAssignableFrom(p) && !p.IsInterface)
                 .Select((i) => new
@@ -208,14 +208,14 @@ namespace Shell.Droid.PlatformVM
 
         public Type GetPInnedMenuItems(string fullAsemblyName)
         {
-            return AppDomain.CurrentDomain.GetAssemblies()
+            return System.AppDomain.CurrentDomain.GetAssemblies()
                 .Where(a => !(a.ManifestModule is ModuleBuilder))
                 .SelectMany(s => s.ExportedTypes).FirstOrDefault(i => i.FullName == fullAsemblyName);
         }
 
         public Type GetView(string fullAsemblyName)
         {
-            return AppDomain.CurrentDomain.GetAssemblies()
+            return System.AppDomain.CurrentDomain.GetAssemblies()
                 .Where(a => !(a.ManifestModule is ModuleBuilder))
                 .SelectMany(s => s.ExportedTypes).FirstOrDefault(i => i.FullName == fullAsemblyName);
         }
@@ -226,7 +226,7 @@ namespace Shell.Droid.PlatformVM
 
         public Type GetAnalyzerView(HomeMenuItem item)
         {
-            Type page = AppDomain.CurrentDomain.GetAssemblies()
+            Type page = System.AppDomain.CurrentDomain.GetAssemblies()
                     .Where(a => !(a.ManifestModule is ModuleBuilder))
                     .SelectMany(s => s.ExportedTypes).FirstOrDefault(i => i == typeof(AnalyzerWebPage));
 

@@ -1,9 +1,16 @@
 using Android.Bluetooth;
 using System;
+using System.IO;
+using System.Runtime.Serialization;
+using SOLRIFEN.Model.DeviceManagementService;
+using SOLRIFEN.Model.Enums;
+using SOLRIFEN.Model.Interafces;
+using SOLRIFEN.Model.SharedTypes.Enrollment;
 
 namespace Shell.Droid.PlatformVM
 {
-    class PlatformViewModel : Model.Interfaces.IPlatform
+    // Also SOLRIFEN's platform (registered in SOLRIFEN.Tools.Instance by InitializationRootDroid.Init).
+    class PlatformViewModel : Model.Interfaces.IPlatform, SOLRIFEN.Model.Interafces.IPlatform
     {
         public string DeviceName
         {
@@ -61,6 +68,49 @@ namespace Shell.Droid.PlatformVM
                 return (Environment.GetFolderPath(Environment.SpecialFolder.Personal));
 
             }
+        }
+
+        public string DeviceType => DeviceModel;
+
+        public IDeviceStatusInfo GetStatusInfo()
+        {
+            return new DeviceStatusInfo
+            {
+                PlatformType = DevicePlatformType.ANDROID,
+                OS = "Android " + SystemVersion,
+                // The device stand-in reports no battery state, so a full battery is reported.
+                BatteryStateInPercent = 100,
+                MemoryInMegaBytes = GC.GetGCMemoryInfo().TotalAvailableMemoryBytes / (1024 * 1024),
+                ConnectionType = Plugin.Connectivity.CrossConnectivity.Current.IsConnected ? "Connected" : "None"
+            };
+        }
+
+        public IDeviceApp GetAppInfo()
+        {
+            var context = Android.App.Application.Context;
+            return new DeviceApp { AppName = context.Resources.GetString(Resource.String.app_name), BundleId = context.PackageName, Version = AppVersion };
+        }
+
+        // The last login result is kept as DataContract XML in the app's private storage (for offline login).
+        string LoginResultPath => Path.Combine(DocumentPath, "loginresult.xml");
+
+        public void WriteLoginResult(LoginResult loginResult)
+        {
+            using (var stream = File.Create(LoginResultPath))
+                new DataContractSerializer(typeof(LoginResult)).WriteObject(stream, loginResult);
+        }
+
+        public LoginResult ReadLoginResult()
+        {
+            if (!File.Exists(LoginResultPath))
+                return null;
+            using (var stream = File.OpenRead(LoginResultPath))
+                return (LoginResult)new DataContractSerializer(typeof(LoginResult)).ReadObject(stream);
+        }
+
+        public void WriteFile(string path, byte[] data)
+        {
+            File.WriteAllBytes(path, data);
         }
     }
 }

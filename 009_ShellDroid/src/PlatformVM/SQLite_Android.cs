@@ -7,7 +7,7 @@ using Model.Databases;
 [assembly: Xamarin.Forms.Dependency(typeof(SQLite_Android))]
 namespace Shell.Droid.PlatformVM
 {
-    public class SQLite_Android : ISQLite
+    public class SQLite_Android : ISQLite, SOLRIFEN.Model.Interafces.ISQLite
     {
         SQLite.SQLiteConnectionWithLock _conn;
 

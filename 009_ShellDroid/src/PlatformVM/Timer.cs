@@ -3,7 +3,7 @@ using System.Threading;
 
 namespace Shell.Droid.PlatformVM
 {
-    public class Timer : ITimer
+    public class Timer : Shell.PCL.Helpers.ITimer
     {
         public void SetTimer()
         {

@@ -17,6 +17,7 @@
 //   DEVICE_CAMERA_IMAGE  an image file the camera "sees": MediaPicker.CapturePhotoAsync copies it into
 //                        <dir>/Pictures; unset = device without camera (IsCaptureSupported false)
 //   Photo library (MediaPicker.PickPhotoAsync) = the newest image file in <dir>/Pictures.
+//   Environment.SpecialFolder.Personal is <dir>/files, as on Android (set when this assembly loads).
 using System;
 using System.Globalization;
 using System.IO;
@@ -33,6 +34,9 @@ static class DeviceSettings
         Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.UserProfile), ".quickcount-device"))).FullName;
 
     public static string Dir(string name) => Directory.CreateDirectory(Path.Combine(DataDir, name)).FullName;
+
+    [System.Runtime.CompilerServices.ModuleInitializer]
+    internal static void PersonalFolder() => Environment.SetEnvironmentVariable("XDG_DOCUMENTS_DIR", Dir("files"));
 
     public static double Number(string text) => double.Parse(text.Trim(), CultureInfo.InvariantCulture);
 }
