@@ -50,7 +50,7 @@ namespace XF.QuickCount.Droid
 
             base.OnCreate(savedInstanceState);
 
-            AppDomain currentDomain = AppDomain.CurrentDomain;
+            System.AppDomain currentDomain = System.AppDomain.CurrentDomain;
             // Removing before adding keeps at most one subscription from this instance if OnCreate
             // runs again on it.
             currentDomain.UnhandledException -= HandleExceptions;
@@ -108,6 +108,19 @@ namespace XF.QuickCount.Droid
             base.OnRequestPermissionsResult(requestCode, permissions, grantResults);
         }
 
+        // The scanner receivers listen only while the app is in front.
+        protected override void OnResume()
+        {
+            base.OnResume();
+            _shellRoot?.OnNativeAppResume();
+        }
+
+        protected override void OnPause()
+        {
+            _shellRoot?.OnNativeAppPause();
+            base.OnPause();
+        }
+
         /// <summary>
         /// Besides returning the builder, this initialises the shell root with the current
         /// activity, so Xamarin.Essentials.Platform.Init must already have run.
@@ -143,6 +156,7 @@ namespace XF.QuickCount.Droid
             builder
                 .RegisterType<InventoryPrintBusinessLogic>()
                 .As<IPrintViewModel>()
+                .As<RalmeRex.Printers.BusinessLogic.PrintBusinessLogic>()
                 .AsSelf()
                 .SingleInstance();
 
@@ -151,8 +165,12 @@ namespace XF.QuickCount.Droid
                 .As<IPrintersUtil>()
                 .SingleInstance();
 
+            // A rebuild (logout) replaces a root whose receivers are listening: the new root's take over.
+            var resumed = _shellRoot != null;
+            _shellRoot?.OnNativeAppPause();
             _shellRoot = new InitializationRootDroid(builder);
             _shellRoot.Init(Xamarin.Essentials.Platform.CurrentActivity);
+            if (resumed) _shellRoot.OnNativeAppResume();
 
             return builder;
         }

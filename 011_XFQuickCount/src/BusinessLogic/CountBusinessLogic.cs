@@ -5,20 +5,13 @@ using System.Threading.Tasks;
 using XF.QuickCount.Model.DataModels;
 using SOLRIFEN;
 using XF.QuickCount.Exceptions;
-using SOLRIFEN.Model.Messages;
 using Autofac;
-using CloudJson;
 using XF.QuickCount.ServiceCalls;
 
 using SOLRIFEN.Model;
-using XF.QuickCount.Model.Enums;
 using XF.QuickCount.Utils;
 using SOLRIFEN.Model.Enums;
-using SimpleObjectConverter;
-using XF.QuickCount.BusinessLogic.Interfaces;
-using XF.QuickCount.Model.UI;
 using Model.Tools;
-using XF.QuickCount.Model.Interfaces;
 using XF.QuickCount.Utils.Converters;
 
 namespace XF.QuickCount.BusinessLogic

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Threading.Tasks;
 using SOLRIFEN;
 using SOLRIFEN.Model.Enums;
-using Elranex.PortableTools.Model;
 using XF.QuickCount.Model.DataModels;
 using XF.QuickCount.ServiceCalls.Interfaces;
 

@@ -6,7 +6,6 @@ using System.Threading.Tasks;
 using SOLRIFEN;
 using SOLRIFEN.Model.Enums;
 using SOLRIFEN.Tools;
-using Elranex.PortableTools.Model;
 using XF.QuickCount.Exceptions;
 using XF.QuickCount.Model.DataModels;
 using XF.QuickCount.ServiceCalls.Interfaces;

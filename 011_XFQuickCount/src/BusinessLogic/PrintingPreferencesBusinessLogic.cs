@@ -13,7 +13,6 @@ using Model.ViewModels;
 using RalmeRex.Printers.BusinessLogic;
 using XF.QuickCount.Databases;
 using XF.QuickCount.Model.DataModels;
-using PrinterType = XF.QuickCount.Model.DataModels.PrinterType;
 using Shell.PCL.Components;
 
 namespace XF.QuickCount.BusinessLogic

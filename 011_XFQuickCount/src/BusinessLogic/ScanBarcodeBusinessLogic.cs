@@ -19,7 +19,7 @@ namespace XF.QuickCount.BusinessLogic
 		private IWcfInventoryService _service;
 		private WmsLocationBusinessLogic _locationBl;
 		public string AppConfig_Inventory_InventLocationFilter => (string) AppConfig.GetConfigValue(
-			"InventLocationFilter", ConfigKeyType.Inventory, true);
+			"InventLocationFilter", ConfigKeyType.String, "");
 		
 		public ScanBarcodeBusinessLogic(WcfInventoryClient serviceClient, WmsLocationBusinessLogic locationBl)
 		{

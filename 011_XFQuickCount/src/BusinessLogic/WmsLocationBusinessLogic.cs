@@ -5,20 +5,16 @@ using System.Threading.Tasks;
 using Autofac;
 using SOLRIFEN;
 using SOLRIFEN.Model.DeviceManagementService;
-using SOLRIFEN.Model.ProgressCallback;
-using SOLRIFEN.Service.Provider;
 using SOLRIFEN.Tools;
 using Model.Tools;
 using XF.QuickCount.Databases;
 using XF.QuickCount.Model.DataModels;
-using XF.QuickCount.Model.Constants;
-using Model.Se.SynchronizeService;
+using Constants = XF.QuickCount.Model.Constants.Constants;
 using Model.Types;
 using Model.Types.AppConfig;
 using XF.QuickCount.Utils.Extentions;
 using XF.QuickCount.ServiceCalls.Interfaces;
 using Shell.PCL.Components;
-using Shell.PCL.Databases;
 using PortableTools;
 
 namespace XF.QuickCount.BusinessLogic
@@ -86,7 +82,7 @@ namespace XF.QuickCount.BusinessLogic
 			try
 			{
 				// Syncing is skipped entirely unless the "Check WMSLocation" setting is on.
-				if (!(bool)AppConfig.GetConfigValue("Check WMSLocation", ConfigKeyType.General, false))
+				if (!(bool)AppConfig.GetConfigValue("Check WMSLocation", ConfigKeyType.Boolean, false))
 					return null;
 
 				var app = DeviceApp.FromInterface(SOLRIFEN.Tools.Instance.Resolve<SOLRIFEN.Model.Interafces.IPlatform>().GetAppInfo());
@@ -96,7 +92,7 @@ namespace XF.QuickCount.BusinessLogic
 					Constants.InventoryServerFileName,
 					app.BundleId,
 					false,
-					SettingsKey.ShouldSyncLocationsAgain
+					SettingsKey.InventoryWcfService
 				);
 				var _db = ComponentsContainer.Context.Resolve<InventoryDb>();
 				WMSLocations = await Task.Run(() => _db.GetConnection().Table<locationdimcontainer>().ToList());

@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
@@ -49,10 +50,10 @@ namespace XF.QuickCount.DataTemplates{
             var rightItems = listView.RightSwipeItems;
             var leftItems = listView.LeftSwipeItems;
 
-            // Every cell of the list is given the same item objects, so each cell sets
-            // CommandParameter to its own data again.
-            SwipeView.RightItems = rightItems;
-            SwipeView.LeftItems = leftItems;
+            // Each cell gets its own copies of the list's items, so each CommandParameter stays
+            // this cell's data.
+            SwipeView.RightItems = Copy(rightItems);
+            SwipeView.LeftItems = Copy(leftItems);
 
             // The data may arrive before or after the parent is set, so both this method and the
             // context handler set the parameters.
@@ -76,6 +77,19 @@ namespace XF.QuickCount.DataTemplates{
             }
 
             Console.WriteLine(listView);
+        }
+
+        // A copy whose Command follows the original item's (bound in the page XAML).
+        static SwipeItems Copy(SwipeItems items)
+        {
+            var copy = new SwipeItems { Mode = items.Mode, SwipeBehaviorOnInvoked = items.SwipeBehaviorOnInvoked };
+            foreach (var item in items.OfType<SwipeItem>())
+            {
+                var clone = new SwipeItem { Text = item.Text, BackgroundColor = item.BackgroundColor, IconImageSource = item.IconImageSource, IsVisible = item.IsVisible };
+                clone.SetBinding(MenuItem.CommandProperty, new Binding(nameof(SwipeItem.Command), source: item));
+                copy.Add(clone);
+            }
+            return copy;
         }
 
     }

@@ -203,7 +203,7 @@ namespace StandIn.AndroidHost
         // A string resource of an Android part, found through its Resource designer (null when the part is not loaded).
         static string Str(string part, string name)
         {
-            var type = AppDomain.CurrentDomain.GetAssemblies().Select(a => a.GetType(part + ".Resource+String")).FirstOrDefault(t => t != null);
+            var type = System.AppDomain.CurrentDomain.GetAssemblies().Select(a => a.GetType(part + ".Resource+String")).FirstOrDefault(t => t != null);
             return type?.GetField(name)?.GetValue(null) is int id ? Android.App.Application.Context.Resources.GetString(id) : null;
         }
     }

@@ -346,23 +346,4 @@ namespace StandIn.Screen
 
         static readonly List<object> Subscriptions = new List<object>();
     }
-
-    // The camera's decoder: `camera <barcode>` puts a barcode in front of the camera. A scan page reads it from Seen (or
-    // takes the next one with TryTake when it opens after the command).
-    public static class Camera
-    {
-        static readonly Queue<string> Next = new Queue<string>();
-        public static event Action<string> Seen;
-
-        public static void Show(string barcode)
-        {
-            if (Seen != null) Seen(barcode);
-            else lock (Next) Next.Enqueue(barcode);
-        }
-
-        public static bool TryTake(out string barcode)
-        {
-            lock (Next) return Next.TryDequeue(out barcode);
-        }
-    }
 }

@@ -35,6 +35,9 @@ namespace StandIn.Servers
             // One line per service: contract interface -> service class.
             server.Register<SOLRIFEN.WCF.Interfaces.IEnrollmentService>(new SolrifenEnrollmentService(data, server.BaseUrl));
             server.Register<SOLRIFEN.WCF.Interfaces.IDeviceAdminServiceInstance>(new DeviceAdminService(data, state, server.BaseUrl));
+            server.Register<Model.WCF.Services.Enrollment.IEnrollmentService>(new EnrollmentService(data, server.BaseUrl));
+            server.Register<XF.QuickCount.ServiceCalls.Interfaces.IWcfInventoryService>(new InventoryService(data, StateDir));
+            server.Register<Elranex.Printing.ServiceCalls.Interface.IWcfPrintService>(new PrintService(data, StateDir));
             return server.Start();
         }
     }

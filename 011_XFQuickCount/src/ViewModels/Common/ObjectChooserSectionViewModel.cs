@@ -1,8 +1,5 @@
-using SOLRIFEN.BusinessObjects.ServiceCalls;
 using SOLRIFEN.Tools;
-using SOLRIFEN.UI.Controls;
 using Model.Tools;
-using Model.Types.Cmd;
 using PortableTools.MVVMHelpers;
 using PortableTools.MVVMHelpers.Services.Impl;
 using System;
@@ -10,11 +7,8 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
 using System.Windows.Input;
-using XF.QuickCount.Model.Cmd;
 using XF.QuickCount.Model.Controls;
-using XF.QuickCount.Model.Result;
 using XF.QuickCount.Models;
-using XF.QuickCount.UI.Common.Pages;
 
 
 namespace XF.QuickCount.ViewModels.Common

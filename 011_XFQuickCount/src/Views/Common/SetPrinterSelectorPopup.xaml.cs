@@ -3,7 +3,6 @@ using Xamarin.Forms.Xaml;
 
 namespace XF.QuickCount.Views.Common
 {
-    [XamlFilePathAttribute("Views\\Common\\SetPrinterSelectorPopup.xaml")]
     public partial class SetPrinterSelectorPopup : ContentView
     {
         /// <summary>

@@ -1,4 +1,3 @@
-using XF.QuickCount.ViewModel.Counts;
 
 using Xamarin.Forms.Xaml;
 

@@ -1,8 +1,6 @@
 using Acr.UserDialogs;
 using PortableTools.Pages;
 using Xamarin.Forms;
-using DM = XF.QuickCount.Model.DeviceModel;
-using ENUMS = XF.QuickCount.Model.QuickCountEnums;
 
 namespace XF.QuickCount.Views.InventoryTransactions
 {

@@ -55,6 +55,7 @@ namespace StandIn.Servers.Services
             if (user == null || user.Password != loginRequest.Password)
                 throw new SoapFault("The user name or password is incorrect.");
             header.SecurityToken = _state.IssueToken(header.DeviceID);
+            header.Username = user.Username; // later calls (e.g. inventory counting) carry the signed-in user
             SoapContext.Current.SetReplyHeader(ElranexServiceHeader.HeaderName, ElranexServiceHeader.HeaderNamespace, header);
             var config = Path.Combine(_data.Dir, "applicationconfiguration.xml");
             return new LoginResult

@@ -20,7 +20,7 @@ using Xamarin.Essentials;
 using Xamarin.Forms;
 using XF.QuickCount.BusinessLogic;
 using XF.QuickCount.Helpers;
-using XF.QuickCount.Model.Constants;
+using Constants = XF.QuickCount.Model.Constants.Constants;
 using XF.QuickCount.Model.DataModels;
 using XF.QuickCount.Model.Table;
 using XF.QuickCount.Models;
@@ -676,7 +676,10 @@ namespace XF.QuickCount.ViewModels.Common.Details
             {
                 try
                 {
-                    await _itemInfoBl.UploadInventContainer(Item);
+                    // The upload hands its error back instead of throwing it.
+                    var uploadError = await _itemInfoBl.UploadInventContainer(Item);
+                    if (uploadError != null)
+                        throw uploadError;
                     HideActivityIndicator();
                 }
                 catch (Exception ex)
