@@ -1,5 +1,7 @@
 // Stand-in for Plugin.Connectivity (not served by NuGet): the device is online; IsRemoteReachable is a real TCP
-// connect to host:port that fails after msTimeout milliseconds.
+// connect to host:port that fails after msTimeout milliseconds. The device's internet is this machine: a host that is
+// not local is reached at the setting DEVICE_INTERNET ("host:port"; default the host and port of SERVICES_BASE_URL,
+// the stand-in servers), so no check leaves the machine.
 using System;
 using System.Net.Sockets;
 using System.Threading.Tasks;
@@ -30,6 +32,14 @@ namespace Plugin.Connectivity
 
             public async Task<bool> IsRemoteReachable(string host, int port = 80, int msTimeout = 5000)
             {
+                var internet = Environment.GetEnvironmentVariable("DEVICE_INTERNET");
+                var services = Environment.GetEnvironmentVariable("SERVICES_BASE_URL");
+                if (host != "localhost" && !host.StartsWith("127."))
+                {
+                    if (!string.IsNullOrEmpty(internet)) (host, port) = (internet.Split(':')[0], int.Parse(internet.Split(':')[1]));
+                    else if (!string.IsNullOrEmpty(services)) (host, port) = (new Uri(services).Host, new Uri(services).Port);
+                    else return false;
+                }
                 using var client = new TcpClient();
                 var connect = client.ConnectAsync(host, port);
                 if (await Task.WhenAny(connect, Task.Delay(msTimeout)) != connect) return false;
