@@ -13,6 +13,7 @@ namespace SOLRIFEN
         public static void UnInitialize()
         {
             Instance.UnInitialize();
+            IsInitialized = false;
         }
 
         public static bool Initialize(string enrollmentKey)

@@ -131,6 +131,7 @@ namespace SOLRIFEN
                 Tools.Instance.Register<InternalDb>(()=>_db);
                 Tools.Instance.Register<TranslationDb>(()=>_transDb);
                 TranslationService.LoadCurrentLanguage();
+                Ping(); // the first ping starts the ping and info timers
                 return true;
             }
             catch (Exception ex)

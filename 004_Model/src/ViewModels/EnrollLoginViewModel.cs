@@ -229,6 +229,9 @@ namespace Model.ViewModels {
                 settingsViewModel.SetSetting(new Preference { PrefName = SettingsKey.UserName, PrefType = PrefType.STRING, PrefValue = username }).Wait();
                 settingsViewModel.SetSetting(new Preference { PrefName = SettingsKey.UserPassword, PrefType = PrefType.STRING, PrefValue = password }).Wait();
                 settingsViewModel.SetSetting(new Preference { PrefName = SettingsKey.LoggedIn, PrefType = PrefType.BOOL, PrefValue = bool.TrueString }).Wait();
+                // The signed-in device reports its database files and app info to SOLRIFEN.
+                SOLRIFEN.PutDbFiles(Shell.PCL.Components.ComponentsContainer.Context.Resolve<IAnalyzerViewModel>().GetDirectoryInfo());
+                SOLRIFEN.SendInfo();
 
                 SOLRIFEN.Log("Last User Logged In", $"Saved the New User ({username}) and his Employee Number ({emplNumber})", type: DeviceLogLevel.Information);
             } else {

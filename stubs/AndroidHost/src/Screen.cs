@@ -40,6 +40,7 @@ namespace StandIn.Screen
         // current page of a navigation or tab page. Also gives the pages on the way (for the toolbar and menu).
         public static List<Page> Chain()
         {
+            Appear();
             var chain = new List<Page>();
             var page = Application.Current?.MainPage;
             if (page?.Navigation.ModalStack.Count > 0) page = page.Navigation.ModalStack.Last();
@@ -52,6 +53,26 @@ namespace StandIn.Screen
                     : page is TabbedPage t ? t.CurrentPage : null;
             }
             return chain;
+        }
+
+        // As the platform's renderers do: a page that comes on the screen gets Appearing, one that leaves it Disappearing
+        // (a side menu and its detail are both on the screen, open or not; under a modal page nothing is).
+        static List<Page> _shown = new List<Page>();
+        static void Appear()
+        {
+            var shown = new List<Page>();
+            void On(Page p)
+            {
+                if (p == null || shown.Contains(p)) return;
+                shown.Add(p);
+                if (p is FlyoutPage f) { On(f.Flyout); On(f.Detail); }
+                else On(p is NavigationPage n ? n.CurrentPage : p is TabbedPage t ? t.CurrentPage : null);
+            }
+            var main = Application.Current?.MainPage;
+            On(main?.Navigation.ModalStack.LastOrDefault() ?? main);
+            foreach (var p in _shown.Except(shown).Reverse()) p.SendDisappearing();
+            _shown = shown;
+            foreach (var p in shown) p.SendAppearing();
         }
 
         public static bool Busy
