@@ -6,11 +6,12 @@ namespace Model.Print
 {
     public enum LocalPrinterType
     {
-        Bluetooth,
         ZebraW,
         ZebraB,
         ElranexServer,
-        Epson
+        Epson,
+        // The printers found over Bluetooth are Zebra Bluetooth printers.
+        Bluetooth = ZebraB
     }
 
     /// <summary>

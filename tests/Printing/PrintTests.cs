@@ -1,0 +1,49 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Threading.Tasks;
+using Autofac;
+using Model.Print;
+using RalmeRex.Printers.BusinessLogic;
+using Shell.PCL.Components;
+using Xunit;
+
+namespace Tests.Printing
+{
+    /// <summary>Label printing through the app's print logic, with the print server's reports and printers.</summary>
+    [Collection("device")]
+    public class PrintTests
+    {
+        readonly PrintBusinessLogic _print;
+
+        public PrintTests()
+        {
+            TestDevice.SignedIn();
+            _print = ComponentsContainer.Context.Resolve<PrintBusinessLogic>();
+        }
+
+        [Fact]
+        public async Task ReportParametersAreFilledByNameAndAMissingReportIsRefused()
+        {
+            Assert.True(await _print.GetReports());
+            await _print.GetServerPrinters();
+            var printer = _print.Printers.Single(p => p.Name == "WH2-Zebra-ZD420");
+            await _print.PrintReceivingBatchReport("3000", "B2611", "logisticsBatchLabel", 2, printer);
+            var jobs = File.ReadAllText(Path.Combine(TestDevice.StateDir, "printers", printer.Name, "jobs.log"));
+            Assert.Contains("copies=2 ItemId=3000 BatchId=B2611", jobs);
+
+            await Assert.ThrowsAsync<NullReferenceException>(() => _print.PrintBarcodeReport("1000", "noSuchLabel", 1, printer));
+            await Assert.ThrowsAsync<ArgumentNullException>(() => _print.PrintBarcodeReport("1000", "logisticsBatchLabel", 1, printer));
+        }
+
+        [Fact]
+        public async Task PairedBluetoothZebraPrinterGetsTheLabelImage()
+        {
+            Assert.True(await _print.GetReports());
+            await _print.GetBluetoothPrinters();
+            var printer = Assert.Single(_print.Printers);
+            await _print.PrintBarcodeReport("5701234100014", "logisticsItemLabel", 1, printer);
+            Assert.Contains(Directory.GetFiles(TestDevice.PrinterDir), f => f.EndsWith(".png"));
+        }
+    }
+}

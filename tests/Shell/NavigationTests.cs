@@ -1,0 +1,75 @@
+using System.Collections.Generic;
+using System.Linq;
+using System.Threading.Tasks;
+using Autofac;
+using Model.Interfaces;
+using Model.Types.AppConfig;
+using PortableTools.MVVMHelpers.Services.Impl;
+using Shell.PCL.Components;
+using SOLRIFEN.Model.SharedTypes.Enrollment.ApplicationConfigurations;
+using SOLRIFEN.Model.SharedTypes.Enrollment.ApplicationConfigurations.Settings;
+using Xamarin.Forms;
+using Xamarin.Forms.Platform.Android;
+using XF.QuickCount.ViewModels.Common;
+using XF.QuickCount.Views.Common;
+using Xunit;
+
+namespace Tests.Shell
+{
+    [Collection("device")]
+    public class NavigationTests
+    {
+        public NavigationTests() => TestDevice.SignedIn();
+
+        /// <summary>Pushes the number editor through the app's view model manager; answers its view model.</summary>
+        public static NumberEditorViewModel OpenNumberEditor(params object[] args)
+        {
+            Application.Current = new Application { MainPage = new NavigationPage(new ContentPage()) };
+            ComponentsContainer.Context.Resolve<ViewModelManagerDefault>().PushNav<NumberEditorViewModel>(args);
+            MainThreadQueue.RunPending();
+            return (NumberEditorViewModel)Assert.IsType<NumberEditorView>(TopPage()).BindingContext;
+        }
+
+        public static Page TopPage() => ((NavigationPage)Application.Current.MainPage).CurrentPage;
+
+        static IEnumerable<Element> All(Element e) => ((IElementController)e).LogicalChildren.SelectMany(All).Prepend(e);
+
+        [Fact]
+        public void ViewModelOpensItsViewElseItsPageAndIsInitialisedBeforeBinding()
+        {
+            Application.Current = new Application();
+            ComponentsContainer.Context.Resolve<ViewModelManagerDefault>().NavigateToDestructive<global::Shell.PCL.ViewModels.EnrollmentViewModel>();
+            MainThreadQueue.RunPending();
+            Assert.IsType<global::Shell.PCL.Pages.EnrollmentPage>(TopPage());
+
+            var editor = OpenNumberEditor("", "Counted quantity", null, null, null, null, null, null);
+            Assert.Equal("Counted quantity", editor.PlaceholderText);
+            // The keys' command is made in Init with no change notice: bound only if Init came first.
+            Assert.Same(editor.EntryChangedCommand, All(TopPage()).OfType<Button>().First(b => b.Text == "1").Command);
+        }
+
+        [Fact]
+        public async Task ModuleMenuItemsAreTheConfiguredFeaturesInTitleOrder()
+        {
+            var menu = ComponentsContainer.Context.Resolve<IMenuImplementation>();
+            AppConfig.CurrentAppConfiguration = Features("Transactions", "Counting");
+            Assert.Equal(new[] { "Counting", "Transactions" }, (await menu.LoadMenuItems()).Select(i => i.MenuTitle));
+            AppConfig.CurrentAppConfiguration = Features("Transactions");
+            Assert.Equal(new[] { "Transactions" }, (await menu.LoadMenuItems()).Select(i => i.MenuTitle));
+        }
+
+        // As the server sends it: every settings list present.
+        static ApplicationConfigurationInfo Features(params string[] names) => new ApplicationConfigurationInfo
+        {
+            Settings = new List<ConfigurationSettingInfo>(),
+            Modules = new List<ModuleConfigurationInfo>
+            {
+                new ModuleConfigurationInfo
+                {
+                    Name = "Inventory", Settings = new List<ConfigurationSettingInfo>(),
+                    Features = names.Select(n => new FeatureConfigurationInfo { Name = n, Settings = new List<ConfigurationSettingInfo>() }).ToList()
+                }
+            }
+        };
+    }
+}
