@@ -17,6 +17,9 @@ namespace Tests
         public readonly string DataDir = Directory.CreateTempSubdirectory("quickcount-device-").FullName;
         public readonly string StateDir = Directory.CreateTempSubdirectory("quickcount-servers-").FullName;
 
+        /// <summary>Device and stand-in settings (environment variables, e.g. DEVICE_MANUFACTURER) for this device's runs.</summary>
+        public readonly System.Collections.Generic.Dictionary<string, string> Env = new System.Collections.Generic.Dictionary<string, string>();
+
         /// <summary>Starts the app, types the commands (then quit); answers the start screen, then what each command printed.</summary>
         public string[] Run(params string[] commands)
         {
@@ -24,6 +27,7 @@ namespace Tests
             start.Environment["DEVICE_DATA_DIR"] = DataDir;
             start.Environment["SERVERS_STATE_DIR"] = StateDir;
             start.Environment.Remove("SERVICES_BASE_URL");
+            foreach (var setting in Env) start.Environment[setting.Key] = setting.Value;
             using var app = Process.Start(start);
             var output = app.StandardOutput.ReadToEndAsync();
             app.StandardInput.Write(string.Join("\n", commands.Append("quit")) + "\n");

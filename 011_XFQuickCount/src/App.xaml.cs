@@ -88,6 +88,10 @@ namespace XF.QuickCount
             AppCenter.Start("android=00000000-0000-0000-0000-000000000000;",
                 typeof(Analytics), typeof(Crashes));
 
+            // The parts that run while the app runs (GPS tracking) start with it, as on a resume.
+            foreach (var unit in ComponentsContainer.Context.Resolve<IEnumerable<IAppLifecycle>>())
+                unit.OnAppResume();
+
             _shellRoot.OnStart();
         }
 

@@ -5,6 +5,7 @@ using Xunit;
 namespace Tests.Jobs
 {
     /// <summary>The jobs as a user does them: scripted sessions of the real program; each answer is the screen after a command.</summary>
+    [Collection("screen")]
     public class JobTests
     {
         const string Enroll = "type Enrollment key = DEMO01\ntap Enroll\nwait";

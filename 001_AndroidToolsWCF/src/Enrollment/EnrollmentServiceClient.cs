@@ -75,7 +75,8 @@ namespace AndroidTools.WCF.Enrollment
 
         protected virtual void Dispose(Boolean disposing)
         {
-            if (disposing)
+            // After Abort the client is closed and its channel gone; .NET's WCF refuses InnerChannel then.
+            if (disposing && State != CommunicationState.Closed)
             {
                 InnerChannel?.Dispose();
             }

@@ -131,8 +131,8 @@ namespace Elranex.Printing.ServiceCalls.Droid.Services
                     }
                    
                     ((IGraphicsUtil)_printer).StoreImage("R:RECEIPT.GRF", cgimg, imageWidth, imageHeight);
-                    _connection.Write(GetBytes($"^XA^POI^XGE:receipt.pcx^FS^PQ{copies}^XZ"));
-                    _connection.Write(GetBytes("^XA^IDE:receipt.pcx^FS^XZ"));
+                    _connection.Write(GetBytes($"^XA^POI^XGR:RECEIPT.GRF^FS^PQ{copies}^XZ"));
+                    _connection.Write(GetBytes("^XA^IDR:RECEIPT.GRF^FS^XZ"));
                 });
                 // Blocks the caller until the image is stored and the print commands are written,
                 // so the finally block never closes the connection mid-write.

@@ -230,10 +230,9 @@ namespace Shell.Droid.PlatformVM
                     .Where(a => !(a.ManifestModule is ModuleBuilder))
                     .SelectMany(s => s.ExportedTypes).FirstOrDefault(i => i == typeof(AnalyzerWebPage));
 
-            // Compares the runtime type of each stored HomeMenuItem with AnalyzerWebPage; the page
-            // type is returned only when that match has the same MenuTitle as the item, otherwise
-            // null.
-            var analyzerItemFromDB = vm.AnalyzerPinnedItems.FirstOrDefault(b => b.GetType() == typeof(AnalyzerWebPage));
+            // The page type is returned only when a pinned dashboard has the same MenuTitle as the
+            // item, otherwise null.
+            var analyzerItemFromDB = vm.AnalyzerPinnedItems.FirstOrDefault(b => b.MenuTitle == item.MenuTitle);
             return analyzerItemFromDB?.MenuTitle == item.MenuTitle ? page : null;
         }
 

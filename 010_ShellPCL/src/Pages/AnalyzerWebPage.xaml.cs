@@ -45,6 +45,7 @@ namespace Shell.PCL.Pages
             // Leaves Dashboard null when no dashboard's name matches the menu title; the first
             // match wins on duplicate names.
             Dashboard = _anlzVm.Dashboards.FirstOrDefault(d => d.DashboardName == item.MenuTitle);
+            myWebview.Source = Dashboard?.Url;
 
         }
 

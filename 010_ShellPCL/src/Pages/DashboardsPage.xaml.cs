@@ -1,5 +1,6 @@
 using Autofac;
 using Model.BusinessLogic;
+using Model.Interfaces;
 using Model.ViewModels;
 using Shell.PCL.Components;
 using Shell.PCL.Pages.CustomItems;
@@ -27,6 +28,14 @@ namespace Shell.PCL.Pages
 
 
         }
+        // The user's dashboards meta file is downloaded from the cloud storage, then the list is reloaded.
+        protected override async void OnAppearing()
+        {
+            base.OnAppearing();
+            await ComponentsContainer.Context.Resolve<IAnalyzerViewModel>().DownloadDashboardsTask(false);
+            ReloadTables();
+        }
+
         /// <summary>
         /// Dashboards are reloaded before the pinned items are read.
         /// </summary>

@@ -39,6 +39,8 @@ namespace Shell.PCL.Pages
 
             
             anzVM = ComponentsContainer.Context.Resolve<Model.ViewModels.AnalyzerViewModel>();
+            // The dashboards downloaded before, for the pinned dashboard tiles.
+            anzVM.LoadDashboards();
 
             tempList = new List<TheNavigationPage>();
 
@@ -80,7 +82,7 @@ namespace Shell.PCL.Pages
                 {
                         main = new TheNavigationPage(pv);
                         
-                        Detail = pv;
+                        Detail = main;
 
                         // Closes the slide-out menu once the new page is shown.
                         IsPresented = false;
@@ -151,7 +153,7 @@ namespace Shell.PCL.Pages
 
 		/// <summary>
 		/// Matching is by substring of the type name, so any name containing one of these texts
-		/// counts, as does a current page implementing IModuleMenuItem.
+		/// counts, as does a current page implementing IFixedMenuItem or IModuleMenuItem.
 		/// </summary>
 		private bool IsDrawerItem(string name)
 		{
@@ -161,6 +163,8 @@ namespace Shell.PCL.Pages
 				name.Contains("DesktopSettingsPage") ||
 				name.Contains("AppSettingsPage") ||
 				name.Contains("LogOutPage") ||
+				typeof(IFixedMenuItem).IsAssignableFrom(currentpage.GetType()) ||
+				name.Contains("AnalyzerWebPage") ||
                 typeof(IModuleMenuItem).IsAssignableFrom(currentpage.GetType()))
 				return true;
 			else

@@ -7,7 +7,7 @@ namespace Shell.PCL.ViewCellTemplates {
     public partial class SettingsDecimalConfigurationCell : global::Xamarin.Forms.ViewCell {
         
         /// <summary>
-        /// Entry binds Config.Value one way, so typed text is not written back.
+        /// Entry binds Config.Value two way, so typed text is written back.
         /// </summary>
         public SettingsDecimalConfigurationCell() {
             this.InitializeComponent();

@@ -7,7 +7,7 @@ namespace Shell.PCL.ViewCellTemplates {
     public partial class SettingsIntegerConfigurationCell : global::Xamarin.Forms.ViewCell {
         
         /// <summary>
-        /// Numeric keypad entry; the one-way binding keeps typed edits out of Config.Value.
+        /// Numeric keypad entry; the two-way binding writes typed edits to Config.Value.
         /// </summary>
         public SettingsIntegerConfigurationCell() {
             this.InitializeComponent();

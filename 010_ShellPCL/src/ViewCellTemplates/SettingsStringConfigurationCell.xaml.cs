@@ -7,7 +7,7 @@ namespace Shell.PCL.ViewCellTemplates {
     public partial class SettingsStringConfigurationCell : global::Xamarin.Forms.ViewCell {
         
         /// <summary>
-        /// Plain text entry bound one way; typing does not update Config.Value.
+        /// Plain text entry bound two way; typing updates Config.Value.
         /// </summary>
         public SettingsStringConfigurationCell() {
             this.InitializeComponent();

@@ -59,6 +59,7 @@ namespace XF.QuickCount.BusinessLogic
 	        {
 		        _db = ComponentsContainer.Context.Resolve<EmployeeDb>();
 		        _printVm = ComponentsContainer.Context.Resolve<PrintBusinessLogic>();
+		        await _printVm.GetReports(); // the server's report catalogue, which the label prints look up
 		        var exceptions = new List<Exception>();
 
 		        var exc1 = await LoadAvailablePrinters();

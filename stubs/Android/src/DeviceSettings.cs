@@ -14,6 +14,7 @@
 //   DEVICE_GPS           the GPS fix, "lat,lon" (decimal degrees); unset = no fix (Geolocation answers null)
 //   DEVICE_DISPLAY       screen size in pixels "WIDTHxHEIGHT"; default 1080x1920
 //   DEVICE_DENSITY       screen density (pixels per dp); default 2.625
+//   DEVICE_LOCALE        the device's language and region (the app's CultureInfo.CurrentCulture); default en-US
 //   DEVICE_CAMERA_IMAGE  an image file the camera "sees": MediaPicker.CapturePhotoAsync copies it into
 //                        <dir>/Pictures; unset = device without camera (IsCaptureSupported false)
 //   Photo library (MediaPicker.PickPhotoAsync) = the newest image file in <dir>/Pictures.
@@ -36,7 +37,11 @@ static class DeviceSettings
     public static string Dir(string name) => Directory.CreateDirectory(Path.Combine(DataDir, name)).FullName;
 
     [System.Runtime.CompilerServices.ModuleInitializer]
-    internal static void PersonalFolder() => Environment.SetEnvironmentVariable("XDG_DOCUMENTS_DIR", Dir("files"));
+    internal static void PersonalFolder()
+    {
+        Environment.SetEnvironmentVariable("XDG_DOCUMENTS_DIR", Dir("files"));
+        CultureInfo.DefaultThreadCurrentCulture = CultureInfo.DefaultThreadCurrentUICulture = new CultureInfo(Get("DEVICE_LOCALE", "en-US"));
+    }
 
     public static double Number(string text) => double.Parse(text.Trim(), CultureInfo.InvariantCulture);
 }

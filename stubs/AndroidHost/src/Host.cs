@@ -35,8 +35,15 @@ namespace StandIn.AndroidHost
                 servers = Servers.ServerHost.Start(int.TryParse(Environment.GetEnvironmentVariable("SERVERS_PORT"), out var port) ? port : FreePort());
                 Environment.SetEnvironmentVariable("SERVICES_BASE_URL", servers.BaseUrl);
             }
-            Console.WriteLine($"servers: {Environment.GetEnvironmentVariable("SERVICES_BASE_URL")}{(servers != null ? " (in-process)" : "")}");
-            Console.WriteLine("data dir: " + Path.GetDirectoryName(Xamarin.Essentials.FileSystem.AppDataDirectory));
+            // The cloud storage's blobs ship with the servers' data (data/azure) unless AZURE_STORAGE_ROOT says otherwise.
+            if (string.IsNullOrEmpty(Environment.GetEnvironmentVariable("AZURE_STORAGE_ROOT")))
+                Environment.SetEnvironmentVariable("AZURE_STORAGE_ROOT", Path.Combine(Servers.ServerHost.DataDir, "azure"));
+            // The screen has the console; what the app writes to the console goes to the device log, as on Android (logcat).
+            var screen = Console.Out;
+            var dataDir = Path.GetDirectoryName(Xamarin.Essentials.FileSystem.AppDataDirectory);
+            Console.SetOut(new StreamWriter(Path.Combine(dataDir, "logcat.txt"), true) { AutoFlush = true });
+            screen.WriteLine($"servers: {Environment.GetEnvironmentVariable("SERVICES_BASE_URL")}{(servers != null ? " (in-process)" : "")}");
+            screen.WriteLine("data dir: " + dataDir);
             var lines = new BlockingCollection<string>();
             var echo = Console.IsInputRedirected;
             new Thread(() => { for (string l; (l = Console.In.ReadLine()) != null;) lines.Add(l); lines.CompleteAdding(); }) { IsBackground = true }.Start();
@@ -49,7 +56,7 @@ namespace StandIn.AndroidHost
                 android.CallActivityOnStart(_activity);
                 android.CallActivityOnResume(_activity);
                 Drain(TimeSpan.FromMilliseconds(500), TimeSpan.FromSeconds(15));
-                Console.WriteLine(Display.Build());
+                screen.WriteLine(Display.Build());
                 while (!_activity.IsFinishing)
                 {
                     string line;
@@ -58,21 +65,21 @@ namespace StandIn.AndroidHost
                     if (line == null || _activity.IsFinishing) break;
                     line = line.Trim();
                     if (line.Length == 0) continue;
-                    if (echo) Console.WriteLine("> " + line);
+                    if (echo) screen.WriteLine("> " + line);
                     if (line == "quit") break;
                     var answer = Command(line);
-                    if (answer != null) Console.WriteLine(answer);
+                    if (answer != null) screen.WriteLine(answer);
                     Drain(TimeSpan.FromMilliseconds(50), TimeSpan.FromSeconds(1));
-                    if (!_activity.IsFinishing) Console.WriteLine(Display.Build());
+                    if (!_activity.IsFinishing) screen.WriteLine(Display.Build());
                 }
                 if (!_activity.IsFinishing) { android.CallActivityOnPause(_activity); MainThreadQueue.RunPending(); }
-                Console.WriteLine(_activity.IsFinishing ? "(the app finished)" : "(quit)");
+                screen.WriteLine(_activity.IsFinishing ? "(the app finished)" : "(quit)");
                 return 0;
             }
             catch (Exception e)
             {
                 // As an uncaught exception on Android's main thread: the app is stopped.
-                Console.WriteLine("!! the app crashed: " + (e is TargetInvocationException t ? t.InnerException : e));
+                screen.WriteLine("!! the app crashed: " + (e is TargetInvocationException t ? t.InnerException : e));
                 return 1;
             }
             finally { servers?.Dispose(); }

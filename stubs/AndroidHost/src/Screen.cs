@@ -101,8 +101,9 @@ namespace StandIn.Screen
                 foreach (var (c, name) in tabs) s.Nodes.Add(new Node { Key = name, Tap = () => t.CurrentPage = c });
             }
             var items = chain.SelectMany(p => p.ToolbarItems).ToList();
-            if (items.Count > 0) s.Add("toolbar: " + string.Join(" ", items.Select(i => $"[{i.Text}]")));
-            foreach (var i in items) s.Nodes.Add(new Node { Key = i.Text, Tap = () => ((IMenuItemController)i).Activate() });
+            string Name(ToolbarItem i) => string.IsNullOrEmpty(i.Text) ? (i.IconImageSource as FileImageSource)?.File : i.Text; // an icon item by its icon
+            if (items.Count > 0) s.Add("toolbar: " + string.Join(" ", items.Select(i => $"[{Name(i)}]")));
+            foreach (var i in items) s.Nodes.Add(new Node { Key = Name(i), Tap = () => ((IMenuItemController)i).Activate() });
             s.Walk(page);
             List<Dialog> dialogs;
             lock (ScreenDialogs.Open) dialogs = ScreenDialogs.Open.ToList();
@@ -126,11 +127,15 @@ namespace StandIn.Screen
 
         static string Q(string s) => "\"" + s + "\"";
 
-        // A touch on a view: its own tap gesture, else one of a parent up to the list row.
+        // A touch on a view: its own tap gesture, else one of a parent up to the list row; through an input-transparent
+        // view it reaches the button beneath it in the same grid.
         static Action Gesture(Element e)
         {
             for (; e != null && !(e is Page) && !(e is Cell) && !(e is ItemsView); e = e.Parent)
+            {
                 if (e is View v && v.GestureRecognizers.OfType<TapGestureRecognizer>().FirstOrDefault() is TapGestureRecognizer g) return () => g.SendTapped(v);
+                if (e is View t && t.InputTransparent && t.Parent is Grid grid && grid.Children.TakeWhile(c => c != t).OfType<Button>().LastOrDefault() is Button b) return b.SendClicked;
+            }
             return null;
         }
 
@@ -185,7 +190,7 @@ namespace StandIn.Screen
                     Add($"[img {name}]", name, ib.SendClicked);
                     return;
                 case Image im:
-                    if (Gesture(im) is Action tap && (im.Source as FileImageSource)?.File is string file) Add($"[img {file}]", file, tap);
+                    if (Gesture(im) is Action tap && ((im.Source as FileImageSource)?.File ?? (im.Source is StreamImageSource ? "photo" : null)) is string file) Add($"[img {file}]", file, tap);
                     return;
                 case Entry en:
                     Field(en, "entry", en.Placeholder, en.Text, en.IsPassword, t => { en.Text = t; ((IEntryController)en).SendCompleted(); });
@@ -205,6 +210,9 @@ namespace StandIn.Screen
                 case Picker p:
                     var title = p.Title ?? Near(p);
                     Add($"picker {Q(title)} = {Q(p.SelectedIndex >= 0 && p.SelectedIndex < p.Items.Count ? p.Items[p.SelectedIndex] : "")}", title, () => Choose(p), p.SelectedItem?.ToString());
+                    return;
+                case WebView wv:
+                    Add($"web {(wv.Source as UrlWebViewSource)?.Url}");
                     return;
                 case ActivityIndicator ai:
                     if (ai.IsRunning) Add("(busy)");
@@ -228,7 +236,16 @@ namespace StandIn.Screen
                     .Select(i => (i.Text, (Action)(() => ((ISwipeItem)i).OnInvoked()))));
             var children = ((IElementController)e).LogicalChildren.AsEnumerable();
             if (e is Grid) children = children.OrderBy(c => Grid.GetRow(c)).ThenBy(c => Grid.GetColumn(c));
-            foreach (var c in children.ToList()) Walk(c);
+            // A popup over the whole of an absolute layout (a later child at 0,0,1,1) takes the touches of what it covers.
+            var cover = e is AbsoluteLayout al ? al.Children.LastOrDefault(c => c.IsVisible && AbsoluteLayout.GetLayoutFlags(c) == AbsoluteLayoutFlags.All
+                && AbsoluteLayout.GetLayoutBounds(c) == new Rectangle(0, 0, 1, 1)) : null;
+            foreach (var c in children.ToList())
+            {
+                var from = Nodes.Count;
+                Walk(c);
+                if (cover != null && c != cover && ((AbsoluteLayout)e).Children.IndexOf((View)c) < ((AbsoluteLayout)e).Children.IndexOf(cover))
+                    foreach (var n in Nodes.Skip(from)) { n.Tap = n.Toggle = null; n.Type = null; n.Swipes?.Clear(); }
+            }
         }
 
         // A picker opens its list as a dialog; the tapped item becomes the selection.

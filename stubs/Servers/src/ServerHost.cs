@@ -38,6 +38,7 @@ namespace StandIn.Servers
             server.Register<Model.WCF.Services.Enrollment.IEnrollmentService>(new EnrollmentService(data, server.BaseUrl));
             server.Register<XF.QuickCount.ServiceCalls.Interfaces.IWcfInventoryService>(new InventoryService(data, StateDir));
             server.Register<Elranex.Printing.ServiceCalls.Interface.IWcfPrintService>(new PrintService(data, StateDir));
+            server.Get("/maps/api/geocode/xml", new GeocodingService(data).Answer);
             return server.Start();
         }
     }

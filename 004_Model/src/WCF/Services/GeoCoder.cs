@@ -5,11 +5,13 @@ using System.Net.Http;
 using System.Threading.Tasks;
 using System.Xml.Linq;
 using Model.Tools;
+using SOLRIFEN.WCF.Tools;
 
 namespace Model.WCF.Services
 {
     /// <summary>
-    /// Google geocoding over its XML answers (Constants.GoogleGeocoderUri / GoogleReverseGeocoderUri).
+    /// Google geocoding over its XML answers (Constants.GoogleGeocoderUri / GoogleReverseGeocoderUri); the setting
+    /// SERVICES_BASE_URL points the requests at another host, as it does the services (WcfHelper).
     /// </summary>
     public static class GeoCoder
     {
@@ -23,7 +25,7 @@ namespace Model.WCF.Services
             Dictionary<string, string> result = null;
             try
             {
-                result = XDocument.Parse(await _client.GetStringAsync(url)).GetReverseGeocodeResultAsDictionary() as Dictionary<string, string>;
+                result = XDocument.Parse(await _client.GetStringAsync(WcfHelper.GetEndpointAddressFromElranexServiceName(url).Uri)).GetReverseGeocodeResultAsDictionary() as Dictionary<string, string>;
             }
             catch (Exception) { }
             callback(result);
@@ -36,7 +38,7 @@ namespace Model.WCF.Services
         {
             try
             {
-                var values = XDocument.Parse(await _client.GetStringAsync(url)).GetGeocodeResultAsDictionary();
+                var values = XDocument.Parse(await _client.GetStringAsync(WcfHelper.GetEndpointAddressFromElranexServiceName(url).Uri)).GetGeocodeResultAsDictionary();
                 if (values != null)
                     return new LocationResult
                     {

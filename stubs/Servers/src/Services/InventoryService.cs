@@ -338,7 +338,9 @@ namespace StandIn.Servers.Services
                 ItemId = item.Id, ItemName = item.Name, InventConfigId = l.Config, InventColorId = l.Colour, InventSizeId = l.Size,
                 InventBatchId = l.Batch, InventSerialId = l.Serial, InventSiteId = place.InventSiteId, SiteName = place.SiteName,
                 InventLocationId = place.InventLocationId, LocationName = place.LocationName, WMSLocationId = place.WMSLocationId,
-                WMSLocationType = place.WMSLocationType, WMSPalletId = l.Pallet, Qty = l.Qty, QtyReserved = l.QtyReserved, LastCounted = l.Date
+                WMSLocationType = place.WMSLocationType, WMSPalletId = l.Pallet, Qty = l.Qty, QtyReserved = l.QtyReserved, LastCounted = l.Date,
+                // Counted in today's journal, which is still open.
+                OpenCount = _state.Counts.Any(c => c.SameDims(l) && c.JournalId == "CNT-" + DateTime.Now.ToString("yyyyMMdd"))
             };
         }
     }

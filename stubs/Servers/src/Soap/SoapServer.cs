@@ -61,6 +61,16 @@ namespace StandIn.Servers.Soap
             return this;
         }
 
+        readonly Dictionary<string, Func<System.Collections.Specialized.NameValueCollection, string>> _gets =
+            new Dictionary<string, Func<System.Collections.Specialized.NameValueCollection, string>>();
+
+        /// <summary>Also answers plain GET requests for path (not SOAP) with the XML answer(query).</summary>
+        public SoapServer Get(string path, Func<System.Collections.Specialized.NameValueCollection, string> answer)
+        {
+            _gets[path] = answer;
+            return this;
+        }
+
         public SoapServer Start()
         {
             _listener.Start();
@@ -81,6 +91,15 @@ namespace StandIn.Servers.Soap
 
         void Handle(HttpListenerContext http)
         {
+            if (http.Request.HttpMethod == "GET" && _gets.TryGetValue(http.Request.Url.AbsolutePath, out var get))
+            {
+                var xml = Encoding.UTF8.GetBytes(get(http.Request.QueryString));
+                _log($"{DateTime.Now:HH:mm:ss} GET {http.Request.Url.PathAndQuery}");
+                http.Response.ContentType = "text/xml; charset=utf-8";
+                http.Response.OutputStream.Write(xml, 0, xml.Length);
+                http.Response.Close();
+                return;
+            }
             var action = (http.Request.Headers["SOAPAction"] ?? "").Trim('"');
             _operations.TryGetValue(action, out var op);
             var call = new SoapContext(http.Request.Url.AbsolutePath, action);
