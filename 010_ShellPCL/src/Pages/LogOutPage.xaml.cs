@@ -60,6 +60,7 @@ namespace Shell.PCL.Pages
                 // lands on the login screen while the exception propagates.
                 try
                 {
+                    await enrollLoginViewModel.Logout();
                     await DeleteUserPref();
                 }
                 catch (Exception ex)
