@@ -78,8 +78,7 @@ namespace Shell.Droid.PlatformVM
             {
                 PlatformType = DevicePlatformType.ANDROID,
                 OS = "Android " + SystemVersion,
-                // The device stand-in reports no battery state, so a full battery is reported.
-                BatteryStateInPercent = 100,
+                BatteryStateInPercent = (int)Math.Round(Xamarin.Essentials.Battery.ChargeLevel * 100),
                 MemoryInMegaBytes = GC.GetGCMemoryInfo().TotalAvailableMemoryBytes / (1024 * 1024),
                 ConnectionType = Plugin.Connectivity.CrossConnectivity.Current.IsConnected ? "Connected" : "None"
             };

@@ -14,6 +14,7 @@
 //   DEVICE_GPS           the GPS fix, "lat,lon" (decimal degrees); unset = no fix (Geolocation answers null)
 //   DEVICE_DISPLAY       screen size in pixels "WIDTHxHEIGHT"; default 1080x1920
 //   DEVICE_DENSITY       screen density (pixels per dp); default 2.625
+//   DEVICE_BATTERY       Battery.ChargeLevel, 0 to 1; default 1
 //   DEVICE_LOCALE        the device's language and region (the app's CultureInfo.CurrentCulture); default en-US
 //   DEVICE_CAMERA_IMAGE  an image file the camera "sees": MediaPicker.CapturePhotoAsync copies it into
 //                        <dir>/Pictures; unset = device without camera (IsCaptureSupported false)

@@ -75,6 +75,11 @@ namespace Xamarin.Essentials
         public double Density { get; }
     }
 
+    public static class Battery
+    {
+        public static double ChargeLevel => DeviceSettings.Number(DeviceSettings.Get("DEVICE_BATTERY", "1"));
+    }
+
     public static class DeviceDisplay
     {
         public static DisplayInfo MainDisplayInfo
