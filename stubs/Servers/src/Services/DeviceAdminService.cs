@@ -114,7 +114,7 @@ namespace StandIn.Servers.Services
 
         /// <summary>
         /// The calling device from its ServiceHeader, which must name an enrolled key; the reply header echoes it with the
-        /// organisation's name and the device's security token. Authenticated calls must carry that token.
+        /// organisation's name (a new token comes only with a sign-in). Authenticated calls must carry the device's token.
         /// </summary>
         (ElranexServiceHeaderImpl Header, Organisation Org) Begin(string operation, bool authenticated = false)
         {
@@ -126,7 +126,6 @@ namespace StandIn.Servers.Services
                 throw new SoapFault("The device is not authenticated.");
             _state.Seen(header.DeviceID, operation);
             header.AccountName = org.Name;
-            header.SecurityToken = token ?? header.SecurityToken;
             SoapContext.Current.SetReplyHeader(ElranexServiceHeader.HeaderName, ElranexServiceHeader.HeaderNamespace, header);
             return (header, org);
         }
