@@ -6,6 +6,7 @@ using Autofac;
 using Model.Interfaces;
 using Model.Types;
 using PortableTools.MVVMHelpers;
+using PortableTools.MVVMHelpers.Services.Impl;
 using Shell.PCL.Components;
 using Xamarin.Forms;
 
@@ -61,9 +62,7 @@ namespace Model.BusinessLogic
             if (page.BindingContext != null)
                 return page;
             var baseName = pageType.Name.EndsWith("View") || pageType.Name.EndsWith("Page") ? pageType.Name.Substring(0, pageType.Name.Length - 4) : pageType.Name;
-            var vmType = System.AppDomain.CurrentDomain.GetAssemblies().Where(a => !a.IsDynamic)
-                .SelectMany(a => { try { return a.GetExportedTypes(); } catch (Exception) { return new Type[0]; } })
-                .FirstOrDefault(t => t.Name == baseName + "ViewModel" && !t.IsAbstract);
+            var vmType = ViewModelManagerDefault.LoadedTypes().FirstOrDefault(t => t.Name == baseName + "ViewModel" && !t.IsAbstract);
             if (vmType != null && ComponentsContainer.Context.TryResolve(vmType, out var vm))
             {
                 (vm as BaseViewModel)?.Init();

@@ -104,7 +104,7 @@ namespace Shell.Droid.PlatformVM
             if (!File.Exists(LoginResultPath))
                 return null;
             using (var stream = File.OpenRead(LoginResultPath))
-                return (LoginResult)new DataContractSerializer(typeof(LoginResult)).ReadObject(stream);
+                return AndroidTools.Helpers.iUtil.Deserialize<LoginResult>(stream);
         }
 
         public void WriteFile(string path, byte[] data)

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Concurrent;
+using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using System.Threading.Tasks;
@@ -60,15 +61,17 @@ namespace PortableTools.MVVMHelpers.Services.Impl
         {
             var name = viewModelType.Name;
             var baseName = name.EndsWith("ViewModel") ? name.Substring(0, name.Length - "ViewModel".Length) : name;
-            var pages = System.AppDomain.CurrentDomain.GetAssemblies()
-                .Where(a => !a.IsDynamic)
-                .SelectMany(ExportedTypes)
+            var pages = LoadedTypes()
                 .Where(t => typeof(Page).IsAssignableFrom(t) && !t.IsAbstract)
                 .ToList();
             return pages.FirstOrDefault(t => t.Name == baseName + "View")
                 ?? pages.FirstOrDefault(t => t.Name == baseName + "Page")
                 ?? throw new InvalidOperationException($"No page {baseName}View or {baseName}Page found for {viewModelType.FullName}");
         }
+
+        /// <summary>The exported types of the loaded assemblies (one that cannot be read gives none).</summary>
+        public static IEnumerable<Type> LoadedTypes() =>
+            System.AppDomain.CurrentDomain.GetAssemblies().Where(a => !a.IsDynamic).SelectMany(ExportedTypes);
 
         private static Type[] ExportedTypes(Assembly assembly)
         {
