@@ -82,12 +82,14 @@ namespace Tests.Jobs
         public void DashboardsFromTheCloudArePinnedAndOpen()
         {
             using var device = new Session();
-            var s = device.Run(Enroll, Login, "menu", "tap Desktop Settings", "tap Analyzer", "switch Stock value", "back", "back");
-            Assert.Contains("  #1 Stock value | off\n  #2 Counting progress | off", s[10]);
-            Assert.Contains("Stock value", s[13]);
-            s = device.Run(Login, "tap Stock value", "back");
+            var s = device.Run(Enroll, Login, "menu", "tap Desktop Settings", "tap Analyzer", "wait", "switch Stock value", "switch Counting progress", "back", "back");
+            Assert.Contains("  #1 Stock value | off\n  #2 Counting progress | off", s[11]);
+            Assert.Contains("Stock value\n[]\n[img chart_barBig.png]\nCounting progress", s[15]);
+            s = device.Run(Login, "tap Stock value", "back", "tap Counting progress", "back", "tap Stock value");
             Assert.Contains("web https://dashboards.example/Dashboard/Fullscreen/Stock value/stock-value", s[5]);
             Assert.Contains("=== Home ===", s[6]);
+            Assert.Contains("web https://dashboards.example/Dashboard/Fullscreen/Counting progress/counting-progress", s[7]);
+            Assert.Contains("web https://dashboards.example/Dashboard/Fullscreen/Stock value/stock-value", s[9]);
         }
     }
 }

@@ -34,9 +34,8 @@ namespace Shell.PCL.Helpers
             foreach (var c in pages)
             {
                 var _p = _pages.FirstOrDefault(p => p.GetType().FullName == type.FullName);
-                // A fresh instance is created only to read its dashboard name; a match compares
-                // that name with the item's menu title, not the cached page's own dashboard.
-                if ((Activator.CreateInstance(type, item) as AnalyzerWebPage).Dashboard.DashboardName == item.MenuTitle)
+                // A cached page matches when its own dashboard is the one of the item's menu title.
+                if (c.Dashboard?.DashboardName == item.MenuTitle)
                 {
                     page = c;
                     break;
