@@ -63,7 +63,12 @@ namespace Tests.Jobs
             device.Run(Enroll, Login, "wait 2");
             var files = Directory.GetFiles(Path.Combine(device.StateDir, "devices"), "*.json", SearchOption.AllDirectories);
             Assert.Equal(new[] { "app.json", "status.json" }, files.Select(Path.GetFileName).OrderBy(f => f));
-            Assert.Contains("\"EmployeeId\": \"E1001\"", File.ReadAllText(files.First(f => f.EndsWith("app.json"))));
+            var app = File.ReadAllText(files.First(f => f.EndsWith("app.json")));
+            Assert.Contains("\"EmployeeId\": \"E1001\"", app);
+            Assert.Matches("\"FileName\": \"PersonalDB_E1001.db\",\\s+\"FileDate\": \"[^\"]+\",\\s+\"FileSize\": [1-9]", app);
+            Assert.Contains("\"FileName\": \"Inventory.db\"", app);
+            device.Run("type Username = anna\ntype Password = anna5678\ntap Login\nwait", "wait 2");
+            Assert.Contains("\"FileName\": \"PersonalDB_E1002.db\"", File.ReadAllText(files.First(f => f.EndsWith("app.json"))));
         }
     }
 }

@@ -229,7 +229,8 @@ namespace Model.ViewModels {
                 settingsViewModel.SetSetting(new Preference { PrefName = SettingsKey.UserName, PrefType = PrefType.STRING, PrefValue = username }).Wait();
                 settingsViewModel.SetSetting(new Preference { PrefName = SettingsKey.UserPassword, PrefType = PrefType.STRING, PrefValue = password }).Wait();
                 settingsViewModel.SetSetting(new Preference { PrefName = SettingsKey.LoggedIn, PrefType = PrefType.BOOL, PrefValue = bool.TrueString }).Wait();
-                // The signed-in device reports its database files and app info to SOLRIFEN.
+                // The signed-in device reports its database files and app info to SOLRIFEN, once the user's databases are open.
+                foreach (var db in Shell.PCL.Components.ComponentsContainer.Context.Resolve<System.Collections.Generic.IEnumerable<Model.Databases.BaseDB>>()) db.GetConnection();
                 SOLRIFEN.PutDbFiles(Shell.PCL.Components.ComponentsContainer.Context.Resolve<IAnalyzerViewModel>().GetDirectoryInfo());
                 SOLRIFEN.SendInfo();
 
