@@ -10,6 +10,7 @@ using XF.QuickCount.Exceptions;
 using XF.QuickCount.Flags;
 using XF.QuickCount.Model.DataModels;
 using XF.QuickCount.ViewModels.Common;
+using XF.QuickCount.ViewModels.Count;
 using Xunit;
 using static Tests.Shell.NavigationTests;
 
@@ -86,6 +87,24 @@ namespace Tests.QuickCount
             var line = count.SelectItemOnHandContainer(item, buffer, lines);
             Assert.Equal(("1000", "BLK", "L", "WH2", "B-02-01", 0d),
                 (line.ItemId, line.InventColorId, line.InventSizeId, line.InventLocationId, line.WMSLocationId, line.Qty));
+        }
+
+        [Fact]
+        public async Task QuickCountAtItsLocationRefusesAnItemWhoseDimensionsAreNotFixed()
+        {
+            var location = await ComponentsContainer.Context.Resolve<ItemScanningBusinessLogic>().GetLocationAsync("LOC-A0101");
+            // As the view-model manager opens the quick count page for the session's location.
+            var quick = ComponentsContainer.Context.Resolve<CountQuickViewModel>();
+            quick.Init(location);
+            quick.Barcode = "1000"; // the work glove's item id: its colour and size are required
+            quick.ScanItemByKeyboardCommand.Execute(null);
+            for (var i = 0; i < 200 && !quick.ScanEnabled; i++)
+            {
+                await Task.Delay(50);
+                Xamarin.Forms.Platform.Android.MainThreadQueue.RunPending();
+            }
+            Assert.Equal("Item contains invalid dimensions", Alert());
+            Assert.False(quick.EnableCount);
         }
 
         [Fact]

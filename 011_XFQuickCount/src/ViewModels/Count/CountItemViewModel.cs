@@ -37,9 +37,9 @@ namespace XF.QuickCount.ViewModels.Count
                 Reset();
                 Item = item;
                 OnHand = onhand;
-                // Quick counting keeps the location of its session.
+                // Quick counting keeps the location of its session, for an item whose dimensions are valid.
                 if (Location != null)
-                    SetLocation(Location);
+                    SetLocation(item.DimValid ? Location : throw new Exceptions.ItemDimNotValidException("Item contains invalid dimensions"));
             });
         }
 
