@@ -55,6 +55,19 @@ namespace Tests.Jobs
         }
 
         [Fact]
+        public void ItemDetailsShowProductionsAndOrdersAndAnOnHandLineOpensInItsOwnDetails()
+        {
+            using var device = new Session();
+            var s = device.Run(Start, ToDetails, "tap ProductionsOrdersTabView", "tap OnHandItemView", "swipe #5 Info", "wait",
+                "back", "back", "tap Cancel", "scan 5701234600019", "wait", "tap #1", "wait", "tap ProductionsOrdersTabView");
+            Assert.Contains("*ProductionsOrdersTabView*\n  Production BOMs\n  #1 PRD-0042 | 12/16/2026 | 4", s[Details + 1]);
+            Assert.DoesNotContain("  Orders", s[Details + 1]);
+            Assert.Contains("*InfoTabView*", s[Details + 4]);
+            Assert.Contains("#2 Black | BLK\n  #3 Large | L\n  Location\n  #4 Vejle | S2\n  #5 Outlet store | WH2\n  #6 Pick | B-01-01", s[Details + 4]);
+            Assert.Contains("*ProductionsOrdersTabView*\n  Orders\n  #1 100\n  #2 SO-10019 | Nordic Build ApS | 6", s[Details + 12]);
+        }
+
+        [Fact]
         public void LabelsPrintOnAServerOrBluetoothZebraPrinterAndThePreferredPrinterIsKept()
         {
             using var device = new Session();

@@ -182,7 +182,9 @@ namespace StandIn.Servers.Services
             _data.Receiving.Where(l => MatchesItem(l, item)).Select(l => new ReceivingInfo
             {
                 Item = Dim(new itemdimcontainer(), l), Location = Loc(new locationdimcontainer(), l.Warehouse, l.WmsLocation, l.Pallet),
-                PurchId = l.RefId, VendorId = l.VendorId, VendorName = l.Name, Reference = l.Reference, DeliveryDate = l.Date, Qty = l.Qty
+                PurchId = Is(l.Type, "Sales") ? null : l.RefId, VendorName = Is(l.Type, "Sales") ? null : l.Name,
+                SalesId = Is(l.Type, "Sales") ? l.RefId : null, CustomerName = Is(l.Type, "Sales") ? l.Name : null,
+                VendorId = l.VendorId, Reference = l.Reference, DeliveryDate = l.Date, Qty = l.Qty
             }).ToList();
 
         public List<Reservation> GetReservations(itemdimcontainer item) =>

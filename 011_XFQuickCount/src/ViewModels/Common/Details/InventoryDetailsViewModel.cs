@@ -84,7 +84,29 @@ namespace XF.QuickCount.ViewModels.Common.Details
         public ObservableCollection<TableViewItem> ProductionItems
         {
             get => _productionItems;
-            set { _productionItems = value; OnPropertyChanged(nameof(ProductionItems)); }
+            set
+            {
+                _productionItems = value;
+                OnPropertyChanged(nameof(ProductionItems));
+                ProductionItemsGroups = new ObservableCollection<LinesGroup<TableViewItem>>(value.GroupBy(l => l.Section).Select(g =>
+                {
+                    var group = new LinesGroup<TableViewItem> { Heading = g.Key };
+                    group.AddRange(g);
+                    return group;
+                }));
+            }
+        }
+
+        ObservableCollection<LinesGroup<TableViewItem>> _productionItemsGroups;
+
+        public ObservableCollection<LinesGroup<TableViewItem>> ProductionItemsGroups
+        {
+            get => _productionItemsGroups;
+            private set
+            {
+                _productionItemsGroups = value;
+                OnPropertyChanged(nameof(ProductionItemsGroups));
+            }
         }
 
         ObservableCollection<LinesGroup<TableViewItem>> _reservationsListGroups;
@@ -278,6 +300,8 @@ namespace XF.QuickCount.ViewModels.Common.Details
 
         public ICommand ViewHistoryCommand { get; set; }
 
+        public ICommand ViewDetailsCommand { get; set; }
+
         public ICommand DimentionDetailCommand { get; set; }
 
         public ICommand PrintCommand { get; set; }
@@ -385,6 +409,7 @@ namespace XF.QuickCount.ViewModels.Common.Details
 
             SelectImageCommand = new Command(HandleShowAddImageOptions);
             ViewHistoryCommand = new Command<TableViewItem>(HandleViewHistory);
+            ViewDetailsCommand = new Command<TableViewItem>(HandleViewDetails);
             CellSwippedCommand = new Command<object>(HandleCellSwipped);
             DimentionDetailCommand = new Command<TableViewItem>(HandleDimentionDetail);
             PrintCommand = new Command(HandlePrint);
@@ -919,6 +944,43 @@ namespace XF.QuickCount.ViewModels.Common.Details
                 {
                     HideActivityIndicator();
 
+                    ShowErrorAlert(ex.Message, TranslationService.Translated("Failed!"));
+                }
+            });
+        }
+
+        /// <summary>Opens the swiped on-hand line in the details page: the item with that line's dimensions, at its place.</summary>
+        private void HandleViewDetails(TableViewItem selectedRow)
+        {
+            if (!(selectedRow?.Origin is onhandcontainer line) || Item == null)
+                return;
+            var item = itemdimcontainer.FromInventDimContainer(Item, false);
+            item.ConfigId = line.InventConfigId;
+            item.ConfigName = Item.Configs?.FirstOrDefault(c => c.ConfigId == line.InventConfigId)?.Name;
+            item.InventColourId = line.InventColorId;
+            item.ColourName = Item.Colours?.FirstOrDefault(c => c.InventColourId == line.InventColorId)?.Name;
+            item.InventSizeId = line.InventSizeId;
+            item.SizeName = Item.Sizes?.FirstOrDefault(c => c.InventSizeId == line.InventSizeId)?.Name;
+            item.BatchId = line.InventBatchId;
+            item.SerialId = line.InventSerialId;
+            var location = line.ToLocationdimcontainer();
+
+            ShowActivityIndicator(TranslationService.Translated("Loading..."));
+            Task.Run(async () =>
+            {
+                try
+                {
+                    var onhand = await _onHandBl.GetOnhandAsync(item, new locationdimcontainer());
+                    Device.BeginInvokeOnMainThread(() =>
+                    {
+                        HideActivityIndicator();
+                        _vmManager.PushNav<InventoryDetailsViewModel>(item.GetTableViewItemValues().Concat(location.GetTableViewLocationValues()).ToList(),
+                            item, location, null, onhand, item.ItemId, false);
+                    });
+                }
+                catch (Exception ex)
+                {
+                    HideActivityIndicator();
                     ShowErrorAlert(ex.Message, TranslationService.Translated("Failed!"));
                 }
             });
