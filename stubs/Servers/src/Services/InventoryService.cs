@@ -179,12 +179,12 @@ namespace StandIn.Servers.Services
             }).ToList();
 
         public List<ReceivingInfo> GetReceivingInfos(itemdimcontainer item) =>
-            _data.Receiving.Where(l => MatchesItem(l, item)).Select(l => new ReceivingInfo
+            _data.Receiving.Where(l => MatchesItem(l, item)).Select(l => (l, sales: Is(l.Type, "Sales"))).Select(r => new ReceivingInfo
             {
-                Item = Dim(new itemdimcontainer(), l), Location = Loc(new locationdimcontainer(), l.Warehouse, l.WmsLocation, l.Pallet),
-                PurchId = Is(l.Type, "Sales") ? null : l.RefId, VendorName = Is(l.Type, "Sales") ? null : l.Name,
-                SalesId = Is(l.Type, "Sales") ? l.RefId : null, CustomerName = Is(l.Type, "Sales") ? l.Name : null,
-                VendorId = l.VendorId, Reference = l.Reference, DeliveryDate = l.Date, Qty = l.Qty
+                Item = Dim(new itemdimcontainer(), r.l), Location = Loc(new locationdimcontainer(), r.l.Warehouse, r.l.WmsLocation, r.l.Pallet),
+                PurchId = r.sales ? null : r.l.RefId, VendorName = r.sales ? null : r.l.Name,
+                SalesId = r.sales ? r.l.RefId : null, CustomerName = r.sales ? r.l.Name : null,
+                VendorId = r.l.VendorId, Reference = r.l.Reference, DeliveryDate = r.l.Date, Qty = r.l.Qty
             }).ToList();
 
         public List<Reservation> GetReservations(itemdimcontainer item) =>
