@@ -41,6 +41,7 @@ namespace RalmeRex.Printers.BusinessLogic
         {
             this.OnPropertyChanged("IsValid");
             this.OnPropertyChanged(nameof(this.Errors));
+            this.OnPropertyChanged(nameof(this.Error));
         }
         #endregion
 

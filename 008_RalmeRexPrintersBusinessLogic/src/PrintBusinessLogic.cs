@@ -451,7 +451,7 @@ namespace RalmeRex.Printers.BusinessLogic
             _sb.AppendLine("1. Starting to print. Time: " + _glWatch.Elapsed.ToString());
 
             var pType = await _setVM.GetSettingsAsync(SettingsKey.DefaultPrinterType);
-            if (pType == null)
+            if (pType == null || pType.PrefValue.IsNullOrWhiteSpace())
                 throw new Exception("No default printer set".Translated());
 
             _sb.AppendLine("2. Got printer type. Time: " + _glWatch.Elapsed.ToString());

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Threading.Tasks;
@@ -23,7 +24,7 @@ namespace Tests.Printing
         }
 
         [Fact]
-        public async Task ReportParametersAreFilledByNameAndAMissingReportIsRefused()
+        public async Task ReportParametersAreFilledByNameAndAMissingReportOrDefaultPrinterIsRefused()
         {
             Assert.True(await _print.GetReports());
             await _print.GetServerPrinters();
@@ -34,6 +35,11 @@ namespace Tests.Printing
 
             await Assert.ThrowsAsync<NullReferenceException>(() => _print.PrintBarcodeReport("1000", "noSuchLabel", 1, printer));
             await Assert.ThrowsAsync<ArgumentNullException>(() => _print.PrintBarcodeReport("1000", "logisticsBatchLabel", 1, printer));
+
+            // Without a printer the default is used; once removed, printing is refused.
+            await _print.RemoveDefaultPrinter();
+            var noDefault = await Assert.ThrowsAsync<Exception>(() => _print.PrintBarcodeReport("1000", "logisticsItemLabel", 1));
+            Assert.Equal("No default printer set", noDefault.Message);
         }
 
         [Fact]
@@ -44,6 +50,23 @@ namespace Tests.Printing
             var printer = Assert.Single(_print.Printers);
             await _print.PrintBarcodeReport("5701234100014", "logisticsItemLabel", 1, printer);
             Assert.Contains(Directory.GetFiles(TestDevice.PrinterDir), f => f.EndsWith(".png"));
+        }
+
+        [Fact]
+        public void ValidationTellsABoundViewTheErrorText()
+        {
+            var print = new PrintWithErrors();
+            var changed = new List<string>();
+            print.PropertyChanged += (s, e) => changed.Add(e.PropertyName);
+            print.Fail("No printer chosen");
+            Assert.Contains("Error", changed);
+            Assert.Equal("No printer chosen", print.Error);
+        }
+
+        class PrintWithErrors : PrintBusinessLogic
+        {
+            public PrintWithErrors() : base(null) { }
+            public void Fail(string error) { Errors.Add(error); Validate(); }
         }
     }
 }
