@@ -2,8 +2,11 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Threading.Tasks;
 using Autofac;
+using Elranex.Printing.ServiceCalls.Droid.Services;
+using LinkOS.Plugin.Abstractions;
 using Model.Print;
 using RalmeRex.Printers.BusinessLogic;
 using Shell.PCL.Components;
@@ -50,6 +53,19 @@ namespace Tests.Printing
             var printer = Assert.Single(_print.Printers);
             await _print.PrintBarcodeReport("5701234100014", "logisticsItemLabel", 1, printer);
             Assert.Contains(Directory.GetFiles(TestDevice.PrinterDir), f => f.EndsWith(".png"));
+        }
+
+        [Fact]
+        public void ABluetoothBatchGoesOnAfterTheConnectionDropped()
+        {
+            var util = new PrintersUtil();
+            var label = File.ReadAllBytes(Path.Combine(AppContext.BaseDirectory.Substring(0,
+                AppContext.BaseDirectory.IndexOf(Path.Combine("tests", "bin"))), "tests", "Jobs", "camera.png"));
+            util.PrintImageByBluetoothZebra(label, 1, TestDevice.BluetoothPrinter, last: false);
+            // The link drops before the next image of the batch.
+            ((IConnection)typeof(PrintersUtil).GetField("_connection", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(util)).Close();
+            util.PrintImageByBluetoothZebra(label, 1, TestDevice.BluetoothPrinter);
+            Assert.Contains("~DYR:RECEIPT,A,P,", File.ReadAllText(Directory.GetFiles(TestDevice.PrinterDir, "*.zpl").Max()));
         }
 
         [Fact]

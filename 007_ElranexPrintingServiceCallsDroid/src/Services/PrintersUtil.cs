@@ -117,17 +117,18 @@ namespace Elranex.Printing.ServiceCalls.Droid.Services
 
                 Bitmap cgimg = oImage;
                 int imageWidth = cgimg.Width > 576 ? 576 : cgimg.Width;
-                // Unscaled images are stored with a height of 576, not their own height.
-                int imageHeight = reduced ? cgimg.Height : 576;
+                // Scaled or not, the image is stored with its own height.
+                int imageHeight = cgimg.Height;
                 var task = Task.Factory.StartNew(() =>
                 {
-                    // The connection may have dropped between calls, so it is rebuilt before
-                    // writing.
+                    // The connection may have dropped between calls, so it and the printer on it
+                    // are rebuilt before writing.
                     if (!_connection.IsConnected)
                     {
                         _connection = ConnectionBuilder.Current.Build("BT:" + serial);
                         _connection.TimeToWaitForMoreData = 50;
                         _connection.Open();
+                        _printer = ZebraPrinterFactory.Current.GetInstance(PrinterLanguage.ZPL, _connection);
                     }
                    
                     ((IGraphicsUtil)_printer).StoreImage("R:RECEIPT.GRF", cgimg, imageWidth, imageHeight);
