@@ -27,10 +27,13 @@ namespace Tests.Jobs
         public void EnrollRefusesAnUnknownKeyAndKeepsAKnownOne()
         {
             using var device = new Session();
-            var s = device.Run("type Enrollment key = NOPE01", "tap Enroll", "wait", "tap OK", Enroll);
+            var s = device.Run("type Enrollment key = NOPE01", "tap Enroll", "wait", "tap OK", "tap Enroll", "wait", "tap OK", Enroll);
             Assert.Contains("Failed to enroll", s[3]);
             Assert.Contains("=== Enrollment ===", s[3]);
-            Assert.Contains("=== LoginView ===", s[7]);
+            // A second try shows its refusal once.
+            Assert.Contains("Failed to enroll", s[6]);
+            Assert.DoesNotContain("!!", s[7]);
+            Assert.Contains("=== LoginView ===", s[10]);
             Assert.Contains("=== LoginView ===", device.Run()[0]);
         }
 

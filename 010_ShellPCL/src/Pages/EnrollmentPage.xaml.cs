@@ -93,15 +93,14 @@ namespace Shell.PCL.Pages
             }
             else
             {
-                // Enroll is started before the completion handler is attached, so a very fast
-                // completion could fire with no handler. Each tap also adds one more handler, so
-                // later completions run every handler attached so far.
-                Enroll();
-
-                enrollLoginViewModel.OnEnrollCompleted += (
+                // The completion handler is attached before Enroll starts and removes itself when
+                // it runs, so each tap gets one completion.
+                EnrollLoginViewModel.EnrollCompletedDelegate completed = null;
+                completed = (
                     EnrollmentResult result, Exception thrown
                     ) =>
                 {
+                    enrollLoginViewModel.OnEnrollCompleted -= completed;
                     // On failure the loading dialog is hidden and the exception message is shown;
                     // the page stays where it is.
                     if (thrown != null)
@@ -133,7 +132,9 @@ namespace Shell.PCL.Pages
                     });
                     
                 };
+                enrollLoginViewModel.OnEnrollCompleted += completed;
 
+                Enroll();
             }
         }
 
