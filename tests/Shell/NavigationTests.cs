@@ -58,6 +58,16 @@ namespace Tests.Shell
             Assert.Equal(new[] { "Transactions" }, (await menu.LoadMenuItems()).Select(i => i.MenuTitle));
         }
 
+        [Fact]
+        public void StartGridPutsTheCellsOfItsRowsOnItsLayoutOnce()
+        {
+            var grid = new global::Shell.PCL.Pages.CustomItems.StartGridView(3);
+            for (int i = 0; i < 4; i++) grid.Add(new global::Shell.PCL.Pages.CustomItems.StartViewCell());
+            grid.AddSubviews();
+            Assert.Equal(new[] { 3, 1 }, grid.Rows.Select(r => r.Count));
+            Assert.Equal(4, grid.ItemsAbsoluteLayout.Children.Count);
+        }
+
         // As the server sends it: every settings list present.
         static ApplicationConfigurationInfo Features(params string[] names) => new ApplicationConfigurationInfo
         {

@@ -101,27 +101,25 @@ namespace Shell.PCL.Pages.CustomItems
                 // on the main thread.
                 Device.BeginInvokeOnMainThread(() =>
                 {
-                    // The collection is replaced before the fixed-item check, so with no fixed
-                    // items the menu ends up empty and pinned items are not shown either.
+                    // The collection is replaced before the fixed-item check; with no fixed items
+                    // only the pinned items are shown.
                     AllMenuItems = new ObservableCollection<MenuItemGroup>();
 
 					#region
 					List<HomeMenuItem> fixedHomeMenuItems = _dscVM.GetFixedMenuItems();
-					if (fixedHomeMenuItems == null || fixedHomeMenuItems.Count <= 0)
+					if (fixedHomeMenuItems != null && fixedHomeMenuItems.Count > 0)
 					{
-						return;
+						var fixedMenuItemsAsGroup = new MenuItemGroup(FixedMenuItemModuleName, FixedMenuItemModuleName);
+						fixedHomeMenuItems.ForEach(item =>
+						{
+							// Titles are translated in place on the returned items, so repeated events
+							// translate an already translated title again.
+							item.MenuTitle = TranslationService.Translated(item.MenuTitle);
+							fixedMenuItemsAsGroup.Add(item);
+						});
+
+						AllMenuItems.Add(fixedMenuItemsAsGroup);
 					}
-
-					var fixedMenuItemsAsGroup = new MenuItemGroup(FixedMenuItemModuleName, FixedMenuItemModuleName);
-					fixedHomeMenuItems.ForEach(item =>
-					{
-						// Titles are translated in place on the returned items, so repeated events
-						// translate an already translated title again.
-						item.MenuTitle = TranslationService.Translated(item.MenuTitle);
-						fixedMenuItemsAsGroup.Add(item);
-					});
-
-					AllMenuItems.Add(fixedMenuItemsAsGroup);
 					#endregion
 
 					#region

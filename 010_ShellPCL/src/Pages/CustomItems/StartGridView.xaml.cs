@@ -55,12 +55,12 @@ namespace Shell.PCL.Pages.CustomItems
 
 		public void AddSubviews()
 		{
-			// Iterates over copies because Add appends to the same rows while looping.
+			// Puts the cells of the rows on the layout, row by row.
 			foreach (List<StartViewCell> items in _rows.ToList())
 			{
 				foreach (StartViewCell item in items.ToList())
 				{
-					Add(item);
+					myLayout.Children.Add(item);
 				}
 			}
 		}
