@@ -69,6 +69,8 @@ namespace Shell.PCL.ViewModels
                     return;
                 _isSaving = value;
                 OnPropertyChanged();
+                // The bound Save button reads the new can-execute state.
+                Device.BeginInvokeOnMainThread(() => (SaveCommand as Command)?.ChangeCanExecute());
             }
         }
 
@@ -283,17 +285,17 @@ namespace Shell.PCL.ViewModels
                 return;
             }
 
-            // This blocks a second save while one is running. IsSaving is set only inside the
-            // task, so the flag becomes true slightly after this check.
+            // This blocks a second save while one is running. IsSaving is set before the task
+            // starts, so a second call finds it set.
             if (IsSaving)
                 return;
 
+            // While true, SaveCommand's can-execute delegate reports false.
+            IsSaving = true;
             ShowLoadingIndicator("Saving...");
             Task.Run(
                 async () =>
                 {
-                    // While true, SaveCommand's can-execute delegate reports false.
-                    IsSaving = true;
                     try
                     {
                         // Each value is written as a separate user preference in list order.
@@ -360,8 +362,9 @@ namespace Shell.PCL.ViewModels
                         // skipped.
                         await AppConfigCommon.SetAppConfigValues();
                     }
-                    catch (Exception)
+                    catch (Exception ex)
                     {
+                        ShowErrorAlert(ex.Message, "Error");
                     }
                     // This is reached after success and after a caught exception alike, so the
                     // indicator and IsSaving are always reset once the task body ends.
