@@ -81,9 +81,9 @@ namespace Shell.PCL
                 // context is disposed, so a failure while building leaves the old context in place
                 // and returns false.
                 var r = ComponentsContainer.SeedContext.Resolve<IDependencyRegisterer>()
-                    .RegisterDependencies();
+                    .RegisterDependencies().Build();
                 ComponentsContainer.Context.Dispose();
-                ComponentsContainer.Context = r.Build();
+                ComponentsContainer.Context = r;
 
                 return true;
             }

@@ -14,7 +14,7 @@ namespace Shell.PCL.Helpers.Converters
             DeviceLogLevel? severity = value as DeviceLogLevel?;
 
             if (severity == null)
-                return ImageSource.FromResource("info.png");
+                return "info.png";
 
             switch (severity)
             {
