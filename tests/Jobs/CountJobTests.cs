@@ -30,6 +30,16 @@ namespace Tests.Jobs
         }
 
         [Fact]
+        public void CountItemAndItsDetailsShowUnderALanguageWithoutARegion()
+        {
+            using var device = new Session();
+            device.Env["DEVICE_LOCALE"] = "en";
+            var s = device.Run(ToCounting, "tap Item", "scan 5701234100014", "wait", "tap #1", "wait", "tap OnHandItemView");
+            Assert.Contains("#4 1000. Work glove | S1/WH1/A-01-01 | 120 |", s[Hub + 3]);
+            Assert.Contains("#2 Black | Colors (2)", s[Hub + 6]);
+        }
+
+        [Fact]
         public void CountLocationPicksAnItemLineAndCountsIt()
         {
             using var device = new Session();

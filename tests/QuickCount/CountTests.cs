@@ -69,6 +69,15 @@ namespace Tests.QuickCount
             editor.EntryChangedCommand.Execute("0");
             editor.SaveQtyCommand.Execute(null);
             Assert.Equal(new[] { 0d }, _entered);
+
+            // Under a maximum too, as is a negative number where negation is allowed.
+            editor = Editor(10, NumberConstraints.AllowSendZero | NumberConstraints.AllowNegation);
+            editor.EntryChangedCommand.Execute("0");
+            editor.SaveQtyCommand.Execute(null);
+            editor.Negate = true;
+            editor.EntryChangedCommand.Execute("3");
+            editor.SaveQtyCommand.Execute(null);
+            Assert.Equal(new[] { 0d, 0d, -3d }, _entered);
         }
 
         [Fact]

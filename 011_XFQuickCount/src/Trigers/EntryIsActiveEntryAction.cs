@@ -13,7 +13,10 @@ namespace XF.QuickCount.Trigers
             {
                 return;
             }
-            sender.Focus();
+            if (sender.IsActive)
+                sender.Focus();
+            else
+                sender.Unfocus();
         }
     }
 }

@@ -135,10 +135,10 @@ namespace XF.QuickCount.Utils.Converters
         {
             try
             {
-                    // RegionInfo is built from the current culture's LCID to get the currency
+                    // RegionInfo.CurrentRegion, the current culture's region, gives the currency
                     // symbol; a price of 12.5 under a region whose symbol is EUR gives " (12.5
                     // EUR)". A price of zero or less adds no label.
-                    var cultureInfo = new RegionInfo(CultureInfo.CurrentCulture.LCID);
+                    var cultureInfo = RegionInfo.CurrentRegion;
                 var priceLabel = itemDim.Price > 0 ? " (" + itemDim.Price.ToString() + " " + cultureInfo.ISOCurrencySymbol + ")" : "";
                 var statusLabel = !Util.IsNullOrWhiteSpace(itemDim.Status) ? "\n" + TranslationService.Translated("Status ") + itemDim.Status : "";
                 var list = new List<TableViewItem>();
@@ -255,7 +255,7 @@ namespace XF.QuickCount.Utils.Converters
             var list = new List<TableViewItem>();
             if (item != null)
             {
-                var cultureInfo = new RegionInfo(CultureInfo.CurrentCulture.LCID);
+                var cultureInfo = RegionInfo.CurrentRegion;
                 var priceLabel = item.Price > 0 ? " (" + item.Price.ToString() + " " + cultureInfo.ISOCurrencySymbol + ")" : "";
                 var itemSec = new TableViewItem(item.ItemName, item.ItemId + priceLabel, Icon_Inventory_Item, item, "Item", "Item", item.UnitId, !Util.IsNullOrWhiteSpace(item.UnitId));
                 if (item.Image != null && item.Image.Length > 0)

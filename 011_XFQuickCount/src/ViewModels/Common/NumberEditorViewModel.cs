@@ -304,8 +304,9 @@ namespace XF.QuickCount.ViewModels.Common
                 Acr.UserDialogs.UserDialogs.Instance.Alert(_maxValueErrorMessage, "Error".Translated());
             }
 
-            // With max 10, 12 shows the alert and fails, while 0 or -3 fail without any message.
-            return number > 0 && number <= _maxValue;
+            // With max 10, 12 shows the alert and fails; 0 or -3 pass, as HandleSaveQty lets them
+            // through only where zero may be sent.
+            return number <= _maxValue;
         }
     }
 }
