@@ -46,6 +46,9 @@ namespace XF.QuickCount.BusinessLogic
                 var itemDim = itemdimcontainer.FromInventDimContainer(invent);
                 itemDim.SetDim();
 
+                if (retrieveQty)
+                    itemDim.OnhandQty = RetieveQty(itemDim);
+
                 return itemDim;
             }
             catch (FaultException<BarcodeNotResolvedFault>)
@@ -74,8 +77,6 @@ namespace XF.QuickCount.BusinessLogic
             var itemDim = itemdimcontainer.FromInventDimContainer(invent);
             itemDim.SetDim();
 
-            // Only this method honours retrieveQty; ScanBarcodeAsync accepts the flag but never
-            // reads it.
             if (retrieveQty)
                 itemDim.OnhandQty = RetieveQty(itemDim);
 

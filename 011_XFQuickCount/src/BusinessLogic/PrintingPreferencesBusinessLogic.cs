@@ -190,8 +190,9 @@ namespace XF.QuickCount.BusinessLogic
 					plist.AddRange(_printVm.Printers);
 				}
 			}
-			catch (Exception)
+			catch (Exception exception)
 			{
+				Solrifen.Log(exception.Message, exception);
 			}
 
 			try
@@ -202,12 +203,12 @@ namespace XF.QuickCount.BusinessLogic
 					plist.AddRange(_printVm.Printers);
 				}
 			}
-			catch (Exception)
+			catch (Exception exception)
 			{
+				Solrifen.Log(exception.Message, exception);
 			}
 
-		    // Always returns null; failures are only logged or swallowed, leaving a possibly empty
-		    // list.
+		    // Always returns null; failures are only logged, leaving a possibly empty list.
 		    PrintersAvailable = plist;
 			return null;
 		}

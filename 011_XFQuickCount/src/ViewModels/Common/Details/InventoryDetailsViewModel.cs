@@ -423,14 +423,11 @@ namespace XF.QuickCount.ViewModels.Common.Details
             base.OnActivate();
 
             ShowLoadingIndicator(TranslationService.Translated("Getting info..."));
-            // The three loaders are async void, so each returns at its first await. The indicator
-            // is hidden and the table refreshed before their data arrives, and each loader later
-            // replaces its own collection when its data comes in.
-            Task.Run(() =>
+            // The indicator is hidden and the table refreshed once the three loaders have
+            // replaced their collections.
+            Task.Run(async () =>
             {
-                GetProductionAndOrderLines();
-                GetReservations();
-                GetBoMs();
+                await Task.WhenAll(GetProductionAndOrderLines(), GetReservations(), GetBoMs());
                 HideLoadingIndicator();
                 RefreshTable();
             });
@@ -490,7 +487,7 @@ namespace XF.QuickCount.ViewModels.Common.Details
 
         bool _prodPicksAndOrderLinesRetrieved = false;
         bool _prodPicksAndOrderLinesRunning = false;
-        private async void GetProductionAndOrderLines()
+        private async Task GetProductionAndOrderLines()
         {
             _prodPicksAndOrderLinesRunning = true;
             try
@@ -521,7 +518,7 @@ namespace XF.QuickCount.ViewModels.Common.Details
 
         bool _reservationsRetrieved = false;
         bool _reservationsRunning = false;
-        private async void GetReservations()
+        private async Task GetReservations()
         {
             _reservationsRunning = true;
             try
@@ -545,7 +542,7 @@ namespace XF.QuickCount.ViewModels.Common.Details
             }
         }
 
-        private async void GetBoMs()
+        private async Task GetBoMs()
         {
             try
             {
@@ -575,11 +572,11 @@ namespace XF.QuickCount.ViewModels.Common.Details
                         TranslationService.Translated("Capture image"));
 
                 // The capture branch runs only for the second option on a device that can capture.
-                // Every other result, including Cancel or a dismissed sheet, opens the album
-                // picker.
+                // The first option, or the second on a device without a camera, opens the album
+                // picker; Cancel or a dismissed sheet does nothing.
                 if (action == optionTwo && MediaPicker.IsCaptureSupported)
                     Device.BeginInvokeOnMainThread(() => HandleTakePhotoScenario());
-                else
+                else if (action == optionOne || action == optionTwo)
                     Device.BeginInvokeOnMainThread(() => HandlePickPhotoScenario());
             });
         }
@@ -625,6 +622,7 @@ namespace XF.QuickCount.ViewModels.Common.Details
                         catch (Exception e)
                         {
                             IsBusy = false;
+                            ShowErrorAlert(e.Message, TranslationService.Translated("Failed!"));
                         }
                     });
                 }
@@ -647,21 +645,31 @@ namespace XF.QuickCount.ViewModels.Common.Details
 
                 Device.BeginInvokeOnMainThread(async () =>
                 {
-                    var photo = await MediaPicker.PickPhotoAsync(options);
+                    FileResult photo;
+                    try
+                    {
+                        photo = await MediaPicker.PickPhotoAsync(options);
+                    }
+                    catch (Exception)
+                    {
+                        IsBusy = false;
+                        return;
+                    }
 
                     await Task.Run(async () =>
                     {
                         try
                         {
                             // The extension is taken from the MIME type, so "image/png" gives
-                            // "png".
-                            await LoadPhotoAsync(photo, photo.ContentType.Split('/').LastOrDefault());
+                            // "png"; a cancelled pick (null) is handled by LoadPhotoAsync.
+                            await LoadPhotoAsync(photo, photo?.ContentType.Split('/').LastOrDefault());
 
                             IsBusy = false;
                         }
                         catch (Exception e)
                         {
                             IsBusy = false;
+                            ShowErrorAlert(e.Message, TranslationService.Translated("Failed!"));
                         }
                     });
                 });
@@ -1027,14 +1035,16 @@ namespace XF.QuickCount.ViewModels.Common.Details
                     {
                         // Each print attaches both handlers, and each handler detaches itself
                         // after its first event. If an exception stops the print before those
-                        // events fire, the handlers stay attached and the next print attaches a
-                        // second pair.
+                        // events fire, the catch below detaches them, so the next print attaches
+                        // only its own pair.
                         _printVM.PrintDataSent += HandlePrintDataSent;
                         _printVM.PrintingFinished += HandlePrintFinished;
                         await _printVM.PrintBarcodeReport(barcode, reportKey, qty, printer);
                     }
                     catch (Exception ex)
                     {
+                        _printVM.PrintDataSent -= HandlePrintDataSent;
+                        _printVM.PrintingFinished -= HandlePrintFinished;
                         // The blank string is passed in place of a visible message when the
                         // indicator is hidden after a failure.
                         HideActivityIndicator(false, "              ");
@@ -1073,6 +1083,8 @@ namespace XF.QuickCount.ViewModels.Common.Details
                     }
                     catch (Exception ex)
                     {
+                        _printVM.PrintDataSent -= HandlePrintDataSent;
+                        _printVM.PrintingFinished -= HandlePrintFinished;
                         HideActivityIndicator(false, "              ");
                         SOLRIFEN.Solrifen.Log(ex.Message, ex, default(TimeSpan), SOLRIFEN.Model.Enums.DeviceLogLevel.Fault, "");
                         ShowErrorAlert($"{TranslationService.Translated("An error occured while trying to print batch")}{Environment.NewLine}{ex.Message}",

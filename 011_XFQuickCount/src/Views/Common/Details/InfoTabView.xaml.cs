@@ -17,9 +17,9 @@ namespace XF.QuickCount.Views.Common.Details
                 InitializeComponent();
                 ComponentsContainer.Context.Resolve<InventoryDetailsViewModel>(); 
             }
-            catch (Exception)
+            catch (Exception exception)
             {
-
+                SOLRIFEN.Solrifen.Log(exception.Message, exception);
             }
         }
 
