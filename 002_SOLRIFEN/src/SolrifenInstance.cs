@@ -4,6 +4,8 @@ using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Security.Cryptography;
+using System.Text;
 using System.ServiceModel;
 using SOLRIFEN.Model;
 using SOLRIFEN.Model.DB;
@@ -43,8 +45,8 @@ namespace SOLRIFEN
         private readonly TranslationDb _transDb = new TranslationDb();
         bool _langDbSynced;
         DeviceIntervalInfo _intervalInfo;
-        bool _updatingQueueItems;
-        bool _updatingDbFiles;
+        volatile bool _updatingQueueItems;
+        volatile bool _updatingDbFiles;
         List<DeviceLog> _logs;
         private const int LogsToKeep = 100;
 
@@ -266,10 +268,12 @@ namespace SOLRIFEN
                     EmployeeId = LoginResult.EmployeeNumber,
                     EmployeeName = LoginResult.Firstname + " " + LoginResult.Lastname,
                     LoginDate = DateTime.Now,
-                    Password = password,
                     UserName = username
                 };
                 Tools.Instance.Resolve<IPlatform>().WriteLoginResult(LoginResult);
+                //the password is kept only as a salted hash, for the offline login to check against
+                var salt = Guid.NewGuid().ToString("N");
+                _db.GetConnection().InsertOrReplace(new Setting() { Key = "loginhash", Value = salt + ":" + HashPassword(salt, password) });
                 GetLanguageDb();
                 return LoginResult;
             }
@@ -317,17 +321,22 @@ namespace SOLRIFEN
                 return null;
             if (result.EmployeeNumber!=emplNum)
                 return null;
+            var hash = _db.GetConnection().Table<Setting>().FirstOrDefault(i => i.Key == "loginhash")?.Value?.Split(':');
+            if (hash?.Length != 2 || hash[1] != HashPassword(hash[0], password))
+                return null;
             LoginResult = result;
             LoggedInUser = new DeviceUser()
             {
                 EmployeeId = LoginResult.EmployeeNumber,
                 EmployeeName = LoginResult.Firstname + " " + LoginResult.Lastname,
                 LoginDate = DateTime.Now,
-                Password = password,
                 UserName = username
             };
             return LoginResult;
         }
+
+        private static string HashPassword(string salt, string password) =>
+            Convert.ToBase64String(Rfc2898DeriveBytes.Pbkdf2(password, Encoding.UTF8.GetBytes(salt), 10000, HashAlgorithmName.SHA256, 32));
 
         public void Logout()
         {
@@ -359,7 +368,7 @@ namespace SOLRIFEN
                 var pl = Tools.Instance.Resolve<IPlatform>();
                 var sta = pl.GetStatusInfo();
                 GetService();
-                while (_updatingQueueItems || _updatingDbFiles) { }
+                System.Threading.SpinWait.SpinUntil(() => !_updatingQueueItems && !_updatingDbFiles);
                 var logs = _db.GetConnection().Table<DeviceLog>().ToList();
                 var dbFiles = _db.GetConnection().Table<DeviceDbFile>().ToList();
                 var queueItems = _db.GetConnection().Table<DeviceQueueItem>().ToList();
@@ -437,7 +446,11 @@ namespace SOLRIFEN
                     Severity = severity,
                     MethodName = methodName
                 };
-                Logs.Add(entry);
+                lock (Logs)
+                {
+                    Logs.Add(entry);
+                    if (Logs.Count > LogsToKeep) Logs.RemoveRange(0, Logs.Count - LogsToKeep);
+                }
                 _db.GetConnection().Insert(entry);
                 PurgeLogs();
             }
@@ -451,7 +464,7 @@ namespace SOLRIFEN
         {
             var query = $"DELETE FROM DeviceLog";
             _db.GetConnection().Execute(query);
-            Logs.Clear();
+            lock (Logs) Logs.Clear();
         }
 
         //Private methods to handle the updating of the device queue items sent by the server

@@ -1,10 +1,12 @@
 using System;
 using System.Linq;
+using System.ServiceModel.Channels;
 using SOLRIFEN;
 using SOLRIFEN.Model.DB;
 using SOLRIFEN.Model.DeviceManagementService;
 using SOLRIFEN.Model.Internal;
 using SOLRIFEN.Tools;
+using SOLRIFEN.WCF.Services;
 using SOLRIFEN.WCF.Tools;
 using Xunit;
 
@@ -24,6 +26,35 @@ namespace Tests.Solrifen
             Assert.Equal(100, rows.Count);
             Assert.Contains(rows, r => r.Name == "entry 104");
             Assert.DoesNotContain(rows, r => r.Name == "entry 4");
+        }
+
+        [Fact]
+        public void OfflineLoginTakesOnlyThePasswordOfTheLastOnlineLogin()
+        {
+            TestDevice.SignedIn();
+            Assert.Null(SOLRIFEN.Solrifen.LoggedInUser.Password);
+            Assert.Null(SOLRIFEN.Solrifen.LoginOffline("demo", "wrong", "E1001"));
+            Assert.Equal("E1001", SOLRIFEN.Solrifen.LoginOffline("demo", "demo1234", "E1001")?.EmployeeNumber);
+        }
+
+        [Fact]
+        public void ClientWithoutHeaderKeepsTheServiceHeaderAndAReplyHeaderNeedsNone()
+        {
+            var saved = SOLRIFEN.Solrifen.Instance.ServiceHeader;
+            try
+            {
+                var header = SOLRIFEN.Solrifen.Instance.ServiceHeader = new ElranexServiceHeader();
+                ((DeviceAdminServiceClient)new DeviceAdminServiceClient().CreateDefault(null, "https://device.example/Device.svc")).Open();
+                Assert.Same(header, SOLRIFEN.Solrifen.ServiceHeader);
+                SOLRIFEN.Solrifen.Instance.ServiceHeader = null;
+                var reply = Message.CreateMessage(MessageVersion.Soap11, "reply");
+                reply.Headers.Add(new ElranexServiceHeader { SecurityToken = "token" });
+                new ElranexClientMessageInspector().AfterReceiveReply(ref reply, null);
+            }
+            finally
+            {
+                SOLRIFEN.Solrifen.Instance.ServiceHeader = saved;
+            }
         }
 
         [Fact]

@@ -3,7 +3,7 @@ using System;
 namespace SOLRIFEN.Model.Interafces
 {
     /// <summary>
-    /// The signed-in user stored on the device, including the password.
+    /// The signed-in user stored on the device; SOLRIFEN does not keep the password in it.
     /// </summary>
     public interface IDeviceUser
     {

@@ -29,7 +29,7 @@ namespace SOLRIFEN.WCF.Tools
             var index = reply.Headers.FindHeader("ServiceHeader", "http://www.brirerio.com/mobiserver/servicecontext");
             if (index < 0) return;
             var header = reply.Headers.GetHeader<ElranexServiceHeaderImpl>(index);
-            ElranexServiceHeader.ToSh(header);
+            ElranexServiceHeader?.ToSh(header);
         }
     }
 }

@@ -27,7 +27,8 @@ namespace SOLRIFEN.WCF.Tools
 
         public void ApplyClientBehavior(ServiceEndpoint endpoint, ClientRuntime clientRuntime)
         {
-            var inspcetor = new ElranexClientMessageInspector {ElranexServiceHeader = ElranexServiceHeader};
+            var inspcetor = new ElranexClientMessageInspector();
+            if (ElranexServiceHeader != null) inspcetor.ElranexServiceHeader = ElranexServiceHeader;
             var type = clientRuntime.GetType().GetTypeInfo();
             var property = type.GetDeclaredProperty("MessageInspectors");
             var value = property.GetValue(clientRuntime);
