@@ -121,6 +121,13 @@ namespace XF.QuickCount.Droid
             base.OnPause();
         }
 
+        // The domain outlives the activity: a destroyed activity stops handling its exceptions.
+        protected override void OnDestroy()
+        {
+            System.AppDomain.CurrentDomain.UnhandledException -= HandleExceptions;
+            base.OnDestroy();
+        }
+
         /// <summary>
         /// Besides returning the builder, this initialises the shell root with the current
         /// activity, so Xamarin.Essentials.Platform.Init must already have run.

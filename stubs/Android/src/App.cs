@@ -1,5 +1,5 @@
 // Stand-in for Mono.Android's Android.App: the application context, activities with their lifecycle, and the attributes.
-// The host starts an activity as Android does, through Instrumentation (CallActivityOnCreate, OnStart, OnResume, OnPause).
+// The host starts an activity as Android does, through Instrumentation (CallActivityOnCreate, OnStart, OnResume, OnPause, OnDestroy).
 using System;
 using System.Reflection;
 using Android.Content;
@@ -26,6 +26,7 @@ namespace Android.App
         protected internal virtual void OnStart() { }
         protected internal virtual void OnResume() { }
         protected internal virtual void OnPause() { }
+        protected internal virtual void OnDestroy() { }
 
         public virtual void OnRequestPermissionsResult(int requestCode, string[] permissions, [Android.Runtime.GeneratedEnum] Permission[] grantResults) { }
 
@@ -40,6 +41,7 @@ namespace Android.App
         public void CallActivityOnStart(Activity activity) => activity.OnStart();
         public void CallActivityOnResume(Activity activity) => activity.OnResume();
         public void CallActivityOnPause(Activity activity) => activity.OnPause();
+        public void CallActivityOnDestroy(Activity activity) => activity.OnDestroy();
     }
 
     [AttributeUsage(AttributeTargets.Class)]

@@ -1,7 +1,8 @@
 // Stand-in for the Android device's start and its touch screen: does what Android does to start the app (creates the
-// activity, OnCreate(null), OnStart, OnResume through Instrumentation), with the stand-in servers in-process unless
-// SERVICES_BASE_URL is set, then runs the main thread: it drains MainThreadQueue (Android's main looper) while it waits
-// for input, runs one command a line (from a terminal or a pipe; end of input quits) and prints the screen after each.
+// activity, OnCreate(null), OnStart, OnResume through Instrumentation; OnDestroy once it finishes), with the stand-in
+// servers in-process unless SERVICES_BASE_URL is set, then runs the main thread: it drains MainThreadQueue (Android's
+// main looper) while it waits for input, runs one command a line (from a terminal or a pipe; end of input quits) and
+// prints the screen after each.
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
@@ -73,6 +74,7 @@ namespace StandIn.AndroidHost
                     if (!_activity.IsFinishing) screen.WriteLine(Display.Build());
                 }
                 if (!_activity.IsFinishing) { android.CallActivityOnPause(_activity); MainThreadQueue.RunPending(); }
+                else android.CallActivityOnDestroy(_activity);
                 screen.WriteLine(_activity.IsFinishing ? "(the app finished)" : "(quit)");
                 return 0;
             }
