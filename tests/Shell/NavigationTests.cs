@@ -1,10 +1,14 @@
 using System.Collections.Generic;
+using System.IO;
+using System.IO.Compression;
 using System.Linq;
+using System.Runtime.Serialization;
 using System.Threading.Tasks;
 using Autofac;
 using Model.Interfaces;
 using Model.Types.AppConfig;
 using PortableTools.MVVMHelpers.Services.Impl;
+using Shell.Droid.PlatformVM;
 using Shell.PCL.Components;
 using SOLRIFEN.Model.SharedTypes.Enrollment.ApplicationConfigurations;
 using SOLRIFEN.Model.SharedTypes.Enrollment.ApplicationConfigurations.Settings;
@@ -56,6 +60,12 @@ namespace Tests.Shell
             Assert.Equal(new[] { "Counting", "Transactions" }, (await menu.LoadMenuItems()).Select(i => i.MenuTitle));
             AppConfig.CurrentAppConfiguration = Features("Transactions");
             Assert.Equal(new[] { "Transactions" }, (await menu.LoadMenuItems()).Select(i => i.MenuTitle));
+            // The server's zipped configuration is unpacked, read and applied.
+            var zip = new MemoryStream();
+            using (var gz = new GZipStream(zip, CompressionMode.Compress))
+                new DataContractSerializer(typeof(ApplicationConfigurationInfo)).WriteObject(gz, Features("Counting"));
+            await ComponentsContainer.Context.Resolve<IAppConfigService>().GetAppConfig(zip.ToArray());
+            Assert.Equal(new[] { "Counting" }, (await menu.LoadMenuItems()).Select(i => i.MenuTitle));
         }
 
         [Fact]
@@ -71,13 +81,13 @@ namespace Tests.Shell
         // As the server sends it: every settings list present.
         static ApplicationConfigurationInfo Features(params string[] names) => new ApplicationConfigurationInfo
         {
-            Settings = new List<ConfigurationSettingInfo>(),
+            Settings = new List<ConfigurationSettingInfo>(), ThemeSettings = new List<ConfigurationSettingInfo>(),
             Modules = new List<ModuleConfigurationInfo>
             {
                 new ModuleConfigurationInfo
                 {
-                    Name = "Inventory", Settings = new List<ConfigurationSettingInfo>(),
-                    Features = names.Select(n => new FeatureConfigurationInfo { Name = n, Settings = new List<ConfigurationSettingInfo>() }).ToList()
+                    Name = "Inventory", Settings = new List<ConfigurationSettingInfo>(), ThemeSettings = new List<ConfigurationSettingInfo>(),
+                    Features = names.Select(n => new FeatureConfigurationInfo { Name = n, Settings = new List<ConfigurationSettingInfo>(), ThemeSettings = new List<ConfigurationSettingInfo>() }).ToList()
                 }
             }
         };

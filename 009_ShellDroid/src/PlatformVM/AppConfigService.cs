@@ -13,6 +13,7 @@ using Model.Types.AppConfig;
 using SOLRIFEN.Model.SharedTypes.Enrollment.ApplicationConfigurations;
 using SOLRIFEN.Model.SharedTypes.Enrollment;
 using Model.Tools;
+using SOLRIFEN;
 
 namespace Shell.Droid.PlatformVM {
 	/// <summary>
@@ -34,15 +35,14 @@ namespace Shell.Droid.PlatformVM {
 
 					string file = Path.Combine(iUtil.DocumentsPath, "Config", _configXmlZip);
 					File.WriteAllBytes(file, serverinfo);
-					// The source and destination paths are the same, so the zip is unpacked over
-					// itself.
-					iUtil.GZUnZip(file, file);
+					// Unpacked next to the zip as config.xml, which DeserializeAppConfig reads.
+					iUtil.GZUnZip(file, Path.Combine(iUtil.DocumentsPath, "Config", _configXml));
 				}
-				// Any failure while writing, unpacking or parsing is swallowed, and the values are
-				// still applied from whatever Tool.AppConfiguration holds.
 				DeserializeAppConfig();
-			} catch (Exception) {
-
+			} catch (Exception e) {
+				// A failure while writing, unpacking or parsing is logged, and no values are applied.
+				Solrifen.Log("Couldn't load the app configuration", e);
+				return;
 			}
 
 			await AppConfigCommon.SetAppConfigValues();
