@@ -78,6 +78,21 @@ namespace Tests.Shell
             Assert.Equal(4, grid.ItemsAbsoluteLayout.Children.Count);
         }
 
+        [Fact]
+        public void PlatformSqliteClosesTheConnectionsItOpenedAndGpsUpdatesNeedNoHandler()
+        {
+            var sqlite = new SQLite_Android();
+            var path = Path.Combine(TestDevice.DataDir, "closed.db");
+            var first = sqlite.GetConnection(path);
+            sqlite.CloseConnection();
+            var second = sqlite.GetConnection(path);
+            sqlite.DeleteDatabase(path);
+            Assert.Null(first.Handle);
+            Assert.Null(second.Handle);
+            Assert.False(File.Exists(path));
+            new DistanceLocationManager().LocationUpadted(new Xamarin.Essentials.Location { Latitude = 55.7, Longitude = 9.5 });
+        }
+
         // As the server sends it: every settings list present.
         static ApplicationConfigurationInfo Features(params string[] names) => new ApplicationConfigurationInfo
         {

@@ -14,11 +14,11 @@ namespace Shell.Droid.PlatformVM {
 		}
 
 		/// <summary>
-		/// Forwards only latitude, longitude and speed. This throws if no handler is subscribed.
+		/// Forwards only latitude, longitude and speed; with no handler subscribed the update is dropped.
 		/// </summary>
 		public void LocationUpadted(Xamarin.Essentials.Location position)
 		{
-			PositionUpdated(new Model.Interfaces.LocationUpdatedEventArgs(new Xamarin.Essentials.Location { Latitude = position.Latitude, Longitude = position.Longitude, Speed = position.Speed }));
+			PositionUpdated?.Invoke(new Model.Interfaces.LocationUpdatedEventArgs(new Xamarin.Essentials.Location { Latitude = position.Latitude, Longitude = position.Longitude, Speed = position.Speed }));
 		}
 
 		public event LocationUpdatedEventArgs.PositionUpdated PositionUpdated;

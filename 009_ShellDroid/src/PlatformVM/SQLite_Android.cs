@@ -9,7 +9,7 @@ namespace Shell.Droid.PlatformVM
 {
     public class SQLite_Android : ISQLite, SOLRIFEN.Model.Interafces.ISQLite
     {
-        SQLite.SQLiteConnectionWithLock _conn;
+        SQLite.SQLiteConnection _conn;
 
         public SQLite_Android() { }
 
@@ -29,7 +29,8 @@ namespace Shell.Droid.PlatformVM
                 path = filename;
             else
                 path = GetDatabasePath(filename);
-            return new SQLite.SQLiteConnection(path, true);
+            // Kept so CloseConnection and DeleteDatabase close the connection opened last.
+            return _conn = new SQLite.SQLiteConnection(path, true);
         }
 
         public SQLite.SQLiteAsyncConnection GetAsyncConnection(string filename)
