@@ -144,8 +144,9 @@ namespace Shell.Droid.PlatformVM
                 if (dtask.Result != null) // download error
                     return dtask.Result;
 
-                // load whatever was in the file
-                LoadDashboards();
+                // load whatever was in the file; a file that cannot be loaded is the download's error
+                if ((err = LoadDashboards()) != null)
+                    return err;
             }
             catch (Exception e)
             {

@@ -70,15 +70,16 @@ namespace Shell.Droid.PlatformVM
 
                 var client = GetClient();
 
-                // FileMode.Create truncates any existing file, so a failed transfer can leave a
-                // partial file.
-                using (var dwn = new FileStream(dest, FileMode.Create))
+                // The blob is written to a side file that replaces dest only once it is complete,
+                // so a failed transfer leaves the existing file as it was.
+                using (var dwn = new FileStream(dest + ".part", FileMode.Create))
                 {
                     var srcBlobFile = client.GetBlobReferenceFromServer(sourceFileUri);
                     srcBlobFile.DownloadToStream(dwn);
 
                     dwn.Flush();
                 }
+                File.Move(dest + ".part", dest, true);
             }
             catch (Exception e)
             {
@@ -116,8 +117,8 @@ namespace Shell.Droid.PlatformVM
         }
 
         /// <summary>
-        /// Returns null for any failure, including a missing blob, bad credentials or a network
-        /// error, so callers cannot tell these apart.
+        /// Returns null when the blob is missing; any other failure, such as bad credentials or a
+        /// network error, is thrown.
         /// </summary>
         public ICloudBlob GetBlobInfo(Uri uriPath)
         {
@@ -127,7 +128,7 @@ namespace Shell.Droid.PlatformVM
             {
                 return client.GetBlobReferenceFromServer(uriPath);
             }
-            catch
+            catch (StorageException e) when (e.RequestInformation?.HttpStatusCode == 404)
             {
                 return null;
             }

@@ -23,6 +23,17 @@ namespace Microsoft.WindowsAzure.Storage
 
     public class OperationContext { }
 
+    public class RequestResult
+    {
+        public int HttpStatusCode { get; set; }
+    }
+
+    public class StorageException : Exception
+    {
+        public StorageException(RequestResult res, string message, Exception inner) : base(message, inner) => RequestInformation = res;
+        public RequestResult RequestInformation { get; }
+    }
+
     public class CloudStorageAccount
     {
         readonly StorageCredentials _credentials;
@@ -99,7 +110,7 @@ namespace Microsoft.WindowsAzure.Storage.Blob
             return new BlobResultSegment { Results = names.Select(n => (IListBlobItem)new CloudBlockBlob(new Uri(BaseUri, n))).ToList() };
         }
 
-        // Throws when the blob does not exist, like the service's 404.
+        // Throws a StorageException with status 404 when the blob does not exist, like the service.
         public ICloudBlob GetBlobReferenceFromServer(Uri blobUri)
         {
             var blob = new CloudBlockBlob(blobUri);
@@ -119,7 +130,8 @@ namespace Microsoft.WindowsAzure.Storage.Blob
             get
             {
                 var f = CloudBlobClient.FileOf(Uri);
-                if (!File.Exists(f)) throw new FileNotFoundException("The specified blob does not exist.", Uri.ToString());
+                if (!File.Exists(f))
+                    throw new StorageException(new RequestResult { HttpStatusCode = 404 }, "The specified blob does not exist.", null);
                 return f;
             }
         }
