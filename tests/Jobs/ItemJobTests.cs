@@ -1,6 +1,8 @@
 using System;
 using System.IO;
 using System.Linq;
+using global::Model.Se;
+using global::Model.Tools;
 using SQLite;
 using Xunit;
 using XF.QuickCount.Model.DataModels;
@@ -135,6 +137,25 @@ namespace Tests.Jobs
             var place = db.Table<global::Model.Types.LocationHolder>().Single();
             Assert.Equal((55.7089, 9.5362, "Vestergade", "7100", "Vejle", "Denmark"), (place.Latitude, place.Longitude, place.Street, place.Zip, place.City, place.Country));
             Assert.Contains("GET /maps/api/geocode/xml?latlng=55.7089,9.5362", File.ReadAllText(Path.Combine(device.StateDir, "server.log")));
+        }
+    }
+
+    /// <summary>The cloud storage worker (J20) in the test process.</summary>
+    [Collection("device")]
+    public class ItemJobServiceTests
+    {
+        public ItemJobServiceTests() => TestDevice.SignedIn();
+
+        [Fact]
+        public void ACloudFolderListsOnlyItsBlobsAndOneDownloadsIntoTemp()
+        {
+            var data = Path.Combine(TestDevice.DataDir, "azure", SOLRIFEN.Solrifen.LoginResult.EnrollmentSetup.StorageAccount.Name, "data", "bundle");
+            foreach (var user in new[] { "E1", "E2" })
+                File.WriteAllText(Path.Combine(Directory.CreateDirectory(Path.Combine(data, user)).FullName, "Notes.TXT"), user);
+            var worker = new AzureWorker();
+            var blob = worker.GetBlobsInFolder("bundle", "E1").Result.Single();
+            Assert.Null(worker.DownloadBlob(blob).Result);
+            Assert.Equal("E1", File.ReadAllText(Path.Combine(Tool.DocumentsPath, "Temp", "notes.txt")));
         }
     }
 }

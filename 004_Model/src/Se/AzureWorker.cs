@@ -54,10 +54,10 @@ namespace Model.Se
             do
             {
                 
-                    // Lists from the client root with a flat listing, so the result spans every
-                    // container; bundleId and user do not filter it. Pages are followed until the
-                    // continuation token is null.
-                    var results = cloudClient.ListBlobsSegmented("", true, BlobListingDetails.Snapshots | BlobListingDetails.Metadata | BlobListingDetails.UncommittedBlobs | BlobListingDetails.Copy, null, blobContinuationToken, null, null);
+                    // Flat listing of the folder data/<bundleId>/<user>/ (the layout of
+                    // Util.GetAzureStorageFileUrl). Pages are followed until the continuation token
+                    // is null.
+                    var results = cloudClient.ListBlobsSegmented($"data/{bundleId}/{user}/", true, BlobListingDetails.Snapshots | BlobListingDetails.Metadata | BlobListingDetails.UncommittedBlobs | BlobListingDetails.Copy, null, blobContinuationToken, null, null);
 
                     if (results.Results.Any())
                     {
@@ -112,8 +112,9 @@ namespace Model.Se
         public async Task<Exception> DownloadBlob(IListBlobItem item, string destinationFolder = "Temp", bool saveLog = false) {
             var uri = item.Uri;
             // The local file name is the last URI segment in lower case, for example
-            // ".../Report.PDF" saved as "Temp/report.pdf".
-            destinationFolder = Path.Combine(destinationFolder, item.Uri.Segments.Last().ToLower());
+            // ".../Report.PDF" saved as "Temp/report.pdf" under DocumentsPath, the folder created
+            // if missing.
+            destinationFolder = Path.Combine(Tool.GetFolder(destinationFolder), item.Uri.Segments.Last().ToLower());
             return await DownloadBlob(uri, destinationFolder, saveLog);
             
         }
@@ -141,7 +142,7 @@ namespace Model.Se
                 var client = GetClient();
 
                 var fileData = await _folder.CreateFileAsync(fullDestinationFilePath, CreationCollisionOption.ReplaceExisting);
-                var fileStream = await fileData.OpenAsync(FileAccess.ReadAndWrite);
+                using var fileStream = await fileData.OpenAsync(FileAccess.ReadAndWrite);
                 
 
                 client.GetBlobReferenceFromServer(sourceFileUri).DownloadToStream(fileStream);
@@ -214,9 +215,9 @@ namespace Model.Se
                 var fileData = await _folder.CreateFileAsync(fullDestinationFilePath, CreationCollisionOption.ReplaceExisting);
                 
                 
-                // A zero-length blob still makes one pass with a zero-size block, and progress
-                // then divides 0 by 0.
-                do
+                // A zero-length blob makes no pass, so no empty range is requested and no
+                // progress is reported.
+                while (blobLengthRemaining > 0)
                 {
                     long blockSize = Math.Min(segmentSize, blobLengthRemaining);
                     byte[] blobContents = new byte[blockSize];
@@ -237,11 +238,11 @@ namespace Model.Se
                     }
                     startPosition += blockSize;
                     blobLengthRemaining -= blockSize;
-                    // Reports the fraction still remaining, not the fraction done: for a 3 MiB
-                    // blob the values are 0.67, 0.33 and 0. It is rounded to two decimals.
-                    var progress = Math.Round((double)blobLengthRemaining / blobFullLength, 2);
+                    // Reports the fraction done: for a 3 MiB blob the values are 0.33, 0.67 and 1.
+                    // It is rounded to two decimals.
+                    var progress = Math.Round((double)startPosition / blobFullLength, 2);
                     progressChanged?.Invoke(progress);
-                } while (blobLengthRemaining > 0);
+                }
             }
             catch (Exception e)
             {
