@@ -1,9 +1,12 @@
 using System;
 using System.IO;
+using System.Diagnostics;
 using System.Linq;
 using global::Model.Se;
 using global::Model.Tools;
+using global::Model.WCF.Services;
 using SQLite;
+using Xamarin.Forms.Platform.Android;
 using Xunit;
 using XF.QuickCount.Model.DataModels;
 
@@ -140,7 +143,7 @@ namespace Tests.Jobs
         }
     }
 
-    /// <summary>The cloud storage worker (J20) in the test process.</summary>
+    /// <summary>The cloud storage worker (J20) and the GPS tracking service (J23) in the test process.</summary>
     [Collection("device")]
     public class ItemJobServiceTests
     {
@@ -156,6 +159,27 @@ namespace Tests.Jobs
             var blob = worker.GetBlobsInFolder("bundle", "E1").Result.Single();
             Assert.Null(worker.DownloadBlob(blob).Result);
             Assert.Equal("E1", File.ReadAllText(Path.Combine(Tool.DocumentsPath, "Temp", "notes.txt")));
+        }
+
+        [Fact]
+        public void GpsTimersDoNotPileUpOverSleepAndResumeAndAnUnfoundAddressStaysUnresolved()
+        {
+            var interval = Constants.DeviceLocationUpdateInterval;
+            Constants.DeviceLocationUpdateInterval = 0.005; // 0.3 s
+            try
+            {
+                var gps = new GeoLocatorBackgroundService();
+                var updates = 0;
+                gps.OnCurrentPositionChanged += (s, e) => updates++;
+                gps.OnAppResume(); gps.OnAppSleep(); gps.OnAppResume(); gps.OnAppSleep();
+                for (var clock = Stopwatch.StartNew(); clock.Elapsed < TimeSpan.FromSeconds(1.5);)
+                    if (MainThreadQueue.WaitForWork(TimeSpan.FromMilliseconds(50))) MainThreadQueue.RunPending();
+                Assert.Equal(3, updates); // one at each resume, one at the running timer's last tick
+                // The stand-in geocoder finds no address by name.
+                var place = new global::Model.Se.Location { Street = "Vestergade", Zip = "7100", City = "Vejle", Country = "Denmark" };
+                Assert.False(gps.GeocodeMapItem(place).Result.GpsResolved);
+            }
+            finally { Constants.DeviceLocationUpdateInterval = interval; }
         }
     }
 }

@@ -20,8 +20,8 @@ namespace Model.Se
 		{
 			get
 			{
-				// Placeholders are the query parameter name, its value and the API key. Callers
-				// pass the value as is, with no URL escaping.
+				// Placeholders are the query parameter name, its value and the API key. Geocode
+				// escapes the value; the reverse lookup passes its coordinates as is.
 				return "https://maps.googleapis.com/maps/api/geocode/json?{0}={1}&key={2}";
 			}
 		}
@@ -47,7 +47,7 @@ namespace Model.Se
 		/// </summary>
 		public async System.Threading.Tasks.Task<ILocation> Geocode(string query, string type)
 		{
-			var url = string.Format(GeocodeByTypeAPI, type, query, DEVAPIKEY);
+			var url = string.Format(GeocodeByTypeAPI, type, Uri.EscapeDataString(query), DEVAPIKEY);
 
 			var result = JsonConvert.DeserializeObject<GeocodeAddressResult>(await GetRequest(url));
 
@@ -145,9 +145,9 @@ namespace Model.Se
 
 		private async System.Threading.Tasks.Task<string> GetRequest(string url)
 		{
-			// A new HttpClient is created on every request. Non-success HTTP statuses make
-			// GetStringAsync throw, so the exception reaches the caller instead of a null result.
-			var client = new System.Net.Http.HttpClient();
+			// A new HttpClient is created on every request and disposed after it. Non-success HTTP
+			// statuses make GetStringAsync throw, so the exception reaches the caller instead of a null result.
+			using var client = new System.Net.Http.HttpClient();
 			return await client.GetStringAsync(url);
 		}
 	}

@@ -32,6 +32,7 @@ namespace Model.WCF.Services
         private ILocateService locService;
         private const string DEVAPIKEY = "YOUR_GOOGLE_API_KEY";
         private bool _shouldContinueTimer = false;
+        private int _timerCount;
 
 
         public Location CurrentPosition
@@ -66,14 +67,17 @@ namespace Model.WCF.Services
             try
             {
                 // The timer callback returns this flag, so OnAppSleep stops the timer only at its
-                // next tick, not at once.
+                // next tick, not at once. A timer started before the latest resume stops at its
+                // next tick without an update, so timers never pile up.
                 _shouldContinueTimer = true;
                 // db and locService are set only here, so GetUserLastStoredPosition and
                 // GeocodeMapItem need Start or OnAppResume to have run first.
                 db = ComponentsContainer.Context.Resolve<PrivateDB>();
                 locService = ComponentsContainer.Context.Resolve<ILocateService>();
+                var timer = ++_timerCount;
                 Device.StartTimer(TimeSpan.FromMinutes((Constants.DeviceLocationUpdateInterval)), () =>
                 {
+                    if (timer != _timerCount) return false;
                     UpdateCurrentLocation();
                     return (_shouldContinueTimer);
                 });
@@ -221,7 +225,11 @@ namespace Model.WCF.Services
                     }
                 }
             }
-            catch (Exception) { }
+            catch (Exception ex)
+            {
+                Solrifen.Log("GeoLocatorBackgroundService UpdateCurrentLocation Exception", ex);
+                CurrentPositionCompleted();
+            }
         }
 
         /// <summary>
@@ -335,8 +343,13 @@ namespace Model.WCF.Services
                         return db.GetConnection().Insert(location);
                     });
                 }
+                else
+                {
+                    // Left unresolved, so a later call looks it up again.
+                    return mapItem;
+                }
             }
-            // The item is marked resolved on every path, so it is not looked up again.
+            // A resolved item is not looked up again.
             mapItem.GpsResolved = true;
             mapItem.Latitude = location.Latitude;
             mapItem.Longitude = location.Longitude;
