@@ -1,5 +1,7 @@
 using System.IO;
 using System.Linq;
+using Model.Types;
+using SQLite;
 using Xunit;
 
 namespace Tests.Jobs
@@ -38,6 +40,23 @@ namespace Tests.Jobs
         }
 
         [Fact]
+        public void EnrollOfflineWithTheStoredKeyKeepsTheEnrollment()
+        {
+            using var device = new Session();
+            // The server's configuration asks for enrollment at every start.
+            var data = device.Env["SERVERS_DATA_DIR"] = Directory.CreateDirectory(Path.Combine(device.StateDir, "data")).FullName;
+            foreach (var file in Directory.GetFiles(StandIn.Servers.ServerHost.DataDir)) File.Copy(file, Path.Combine(data, Path.GetFileName(file)));
+            var config = Path.Combine(data, "applicationconfiguration.xml");
+            File.WriteAllText(config, File.ReadAllText(config).Replace("\n  <Settings>\n", "\n  <Settings>\n<ConfigurationSettingInfo i:type=\"BooleanConfigurationSettingInfo\">" +
+                "<AllowOverrideOnClient>false</AllowOverrideOnClient><ForceOverrideOnClient>false</ForceOverrideOnClient><Name>Ask for enrollment</Name><Type>Boolean</Type><Value>true</Value></ConfigurationSettingInfo>"));
+            device.Run(Enroll, Login);
+            device.Env["DEVICE_INTERNET"] = "127.0.0.1:1"; // offline
+            var s = device.Run(Enroll, Login);
+            Assert.Contains("=== Enrollment ===", s[0]);
+            Assert.Contains("=== Home ===", s[7]);
+        }
+
+        [Fact]
         public void LoginRefusesAWrongPasswordAndOpensHomeWithTheMenu()
         {
             using var device = new Session();
@@ -46,6 +65,8 @@ namespace Tests.Jobs
             Assert.Contains("Login failed", s[4]);
             Assert.Contains("=== LoginView ===", s[4]);
             Assert.Contains("=== Home ===", s[9]);
+            using (var db = new SQLiteConnection(Path.Combine(device.DataDir, "files", "privatedb.db")))
+                Assert.Equal("E1001", db.Find<Preference>(SettingsKey.EmployeeNumber).PrefValue);
             // The fixed menu items (IFixedMenuItem pages) in their MenuIndex order.
             Assert.Contains("Demo User\n-- Start --\n  #1 Logs and Sync\n  #2 Languages\n  #3 Desktop Settings\n  #4 App Settings\n  #5 Logout", s[10]);
         }

@@ -140,8 +140,9 @@ namespace Model.ViewModels {
 				SaveEnrollment(enrollmentKey, description);
 
 				Directory.CreateDirectory(Path.Combine(Tool.InternalDocumentsPath, enrollmentKey));
-			} else {
-				Unenroll();
+			} else if (_ != null) {
+				// Offline with the stored key there is neither error nor result: the enrollment is kept.
+				Unenroll().Wait();
             }
 
 			if (OnEnrollCompleted != null)
@@ -225,7 +226,6 @@ namespace Model.ViewModels {
 
                 // Save Login Preferences
                 settingsViewModel.SetSetting(new Preference { PrefName = SettingsKey.EmployeeNumber, PrefType = PrefType.STRING, PrefValue = emplNumber }).Wait();
-                settingsViewModel.SetSetting(new Preference { PrefName = SettingsKey.EmployeeNumber, PrefType = PrefType.STRING, PrefValue = username }).Wait();
                 settingsViewModel.SetSetting(new Preference { PrefName = SettingsKey.UserName, PrefType = PrefType.STRING, PrefValue = username }).Wait();
                 settingsViewModel.SetSetting(new Preference { PrefName = SettingsKey.UserPassword, PrefType = PrefType.STRING, PrefValue = password }).Wait();
                 settingsViewModel.SetSetting(new Preference { PrefName = SettingsKey.LoggedIn, PrefType = PrefType.BOOL, PrefValue = bool.TrueString }).Wait();
@@ -372,6 +372,10 @@ namespace Model.ViewModels {
             settingsViewModel.DeleteSetting(SettingsKey.ExpenseURL).Wait();
             settingsViewModel.DeleteSetting(SettingsKey.SalesServiceURL).Wait();
             settingsViewModel.DeleteSetting(SettingsKey.InventoryUrl).Wait();
+            settingsViewModel.DeleteSetting(SettingsKey.StoreUrl).Wait();
+            settingsViewModel.DeleteSetting(SettingsKey.ServiceServiceUrl).Wait();
+            settingsViewModel.DeleteSetting(SettingsKey.PrintServiceURL).Wait();
+            settingsViewModel.DeleteSetting(SettingsKey.ComeAndGoServiceURL).Wait();
 
             SOLRIFEN.Log("Cleared Old Services", "Services Urls Cleared!", type: DeviceLogLevel.Information);
         }
