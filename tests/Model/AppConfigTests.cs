@@ -1,4 +1,6 @@
 using System.Collections.Generic;
+using System.Threading.Tasks;
+using Model.Tools;
 using Model.Types.AppConfig;
 using SOLRIFEN.Model.SharedTypes.Enrollment.ApplicationConfigurations;
 using SOLRIFEN.Model.SharedTypes.Enrollment.ApplicationConfigurations.Settings;
@@ -52,6 +54,33 @@ namespace Tests.Model
             Assert.Equal("feature", AppConfig.GetConfigValue("Count.Warehouse", ConfigKeyType.String, "none"));
             Assert.Equal("feature", AppConfig.GetConfigValue("Inventory.Count.Warehouse", ConfigKeyType.String, "none"));
             Assert.Equal("none", AppConfig.GetConfigValue("Other.Warehouse", ConfigKeyType.String, "none"));
+        }
+
+        [Fact]
+        public void DottedKeysWithoutTheFeatureOrSettingGiveTheDefault()
+        {
+            Assert.Equal("none", AppConfig.GetConfigValue("Inventory.Other.Warehouse", ConfigKeyType.String, "none"));
+            Assert.Equal("none", AppConfig.GetConfigValue("Inventory.Count.Unknown", ConfigKeyType.String, "none"));
+            Assert.Equal("none", AppConfig.GetConfigValue("Inventory.Printer", ConfigKeyType.String, "none"));
+            Assert.Equal("none", AppConfig.GetConfigValue("Count.Site", ConfigKeyType.String, "none"));
+        }
+
+        [Fact]
+        public async Task GeneralValuesAreSetWhenTheConfigSetupReturns()
+        {
+            TestDevice.Init();
+            var loggedIn = Tool.AppConfiguration;
+            Tool.AppConfiguration = new ApplicationConfigurationInfo
+            {
+                Settings = new List<ConfigurationSettingInfo> { Setting("Default currency", "EUR") },
+                ThemeSettings = new List<ConfigurationSettingInfo>(), Modules = new List<ModuleConfigurationInfo>()
+            };
+            try
+            {
+                await AppConfigCommon.SetAppConfigValues();
+                Assert.Equal("EUR", AppConfig.DefaultCurrency);
+            }
+            finally { Tool.AppConfiguration = loggedIn; }
         }
     }
 }

@@ -65,10 +65,8 @@ namespace Model.Types.AppConfig
             GetConfigValue(formattedConfigKey, type, defaultValue) is T value ? value : (T)defaultValue;
 
         /// <summary>
-        /// Returns true as soon as the module exists, even if the feature or setting is missing. A
-        /// missing feature throws NullReferenceException on the chained Settings access. A missing
-        /// setting reaches GetKeyValueFromSettingBasedOnType and throws ArgumentNullException, so
-        /// the caller's default is never used in either case.
+        /// Returns true only when the module, its feature and the setting all exist; otherwise
+        /// false, so the caller's default is used.
         /// </summary>
         static bool GetConfigKeyValueWithThreeVariables(ConfigKeyType type, string[] splitted, out object configValue)
         {
@@ -76,9 +74,9 @@ namespace Model.Types.AppConfig
             {
                 var configInfo = CurrentAppConfiguration.Modules.FirstOrDefault(info => info.Name == splitted[0])
                     .Features.FirstOrDefault(info => info.Name == splitted[1])
-                    .Settings.FirstOrDefault(info => info.Name == splitted[2]);
-                configValue = GetKeyValueFromSettingBasedOnType(configInfo, type);
-                return true;
+                    ?.Settings.FirstOrDefault(info => info.Name == splitted[2]);
+                configValue = configInfo == null ? null : GetKeyValueFromSettingBasedOnType(configInfo, type);
+                return configInfo != null;
             }
             configValue = null;
             return false;
@@ -86,12 +84,12 @@ namespace Model.Types.AppConfig
 
         /// <summary>
         /// Module names are checked before feature names, so a feature sharing a module's name is
-        /// never reached with a one-dot key. As in the three-part lookup, a matched module or
-        /// feature without the setting throws instead of returning false.
+        /// never reached with a one-dot key unless the module lacks the setting. A matched feature
+        /// without the setting returns false, as in the three-part lookup.
         /// </summary>
         private static bool GetConfigKeyValueWithTwoVariables(ConfigKeyType type, string[] splitted, out object configValue)
         {
-            if (CurrentAppConfiguration.Modules.Exists(info => info.Name == splitted[0]))
+            if (CurrentAppConfiguration.Modules.Exists(info => info.Name == splitted[0] && info.Settings.Exists(setting => setting.Name == splitted[1])))
             {
                 var configInfo = CurrentAppConfiguration.Modules.FirstOrDefault(info => info.Name == splitted[0])
                     .Settings.FirstOrDefault(info => info.Name == splitted[1]);
@@ -105,9 +103,9 @@ namespace Model.Types.AppConfig
                 var configInfo = CurrentAppConfiguration.Modules.SelectMany(info => info.Features).ToList()
                     .FirstOrDefault(info => info.Name == splitted[0])
                     .Settings.FirstOrDefault(info => info.Name == splitted[1]);
-                configValue = GetKeyValueFromSettingBasedOnType(configInfo, type);
+                configValue = configInfo == null ? null : GetKeyValueFromSettingBasedOnType(configInfo, type);
 
-                return true;
+                return configInfo != null;
             }
             configValue = null;
             return false;

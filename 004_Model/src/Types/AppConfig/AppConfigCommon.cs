@@ -182,9 +182,8 @@ namespace Model.Types.AppConfig
       AppConfig.SeparatorColor = GetThemeSettingValue("Separator Color", "#6495ED");
       AppConfig.ButtonsColor = GetThemeSettingValue("Button Color", "#008000");
 
-      // This call is async void and is not awaited, so the general settings, and saving
-      // ForceEnroll, may finish after this method returns.
-      SetGeneraltSettings();
+      // Awaited, so the general settings, and saving ForceEnroll, are done when this method returns.
+      await SetGeneraltSettings();
     }
 
     public static void SetDefaultGeneralValues()
@@ -199,7 +198,7 @@ namespace Model.Types.AppConfig
       AppConfig.SeparatorColor = "#6495ED";
     }
 
-    private static async void SetGeneraltSettings()
+    private static async Task SetGeneraltSettings()
     {
       // An empty or missing settings list falls back to the defaults rather than reading each
       // value.
