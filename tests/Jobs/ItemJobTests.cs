@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Diagnostics;
+using System.IO.Compression;
 using System.Linq;
 using global::Model.Se;
 using global::Model.Tools;
@@ -104,6 +105,11 @@ namespace Tests.Jobs
                 db.CreateTable<locationdimcontainer>();
                 db.InsertAll(new[] { "WH1", "WH2" }.Select(w => new locationdimcontainer { InventLocationId = w, WMSLocationId = "DOCK-9" }));
             }
+            s = device.Run(Login, Sync, "tap Counting", "tap Location", "scan DOCK-9", "wait");
+            Assert.Contains("#1 DOCK-9 | WH1/DOCK-9\n  #2 DOCK-9 | WH2/DOCK-9", s[^2]);
+            // A zip archive in place of the gzip one cannot be unpacked: the database synced before stays in use.
+            var folder = Path.Combine(cloud, "demostorage", "data", "xf.quickcount.droid");
+            using (var zip = ZipFile.Open(Path.Combine(folder, "Inventory.db.zip"), ZipArchiveMode.Create)) zip.CreateEntryFromFile(Path.Combine(folder, "Inventory.db"), "Inventory.db");
             s = device.Run(Login, Sync, "tap Counting", "tap Location", "scan DOCK-9", "wait");
             Assert.Contains("#1 DOCK-9 | WH1/DOCK-9\n  #2 DOCK-9 | WH2/DOCK-9", s[^2]);
         }

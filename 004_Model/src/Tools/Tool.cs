@@ -231,7 +231,7 @@ namespace Model.Tools
                 }
 
                 var urlPref = await Shell.PCL.Components.ComponentsContainer.Context.Resolve<PrivateDB>().GetAsyncConnection().Table<Preference>().Where(i => i.PrefName == settingsKeyForURL).FirstOrDefaultAsync();
-                var currentServiceUrl = Solrifen.LoginResult?.ServerInfo?.Applications?.FirstOrDefault(i => i.Services.Any(s => s.ServiceUrl == urlPref.PrefValue));
+                var currentServiceUrl = urlPref == null ? null : Solrifen.LoginResult?.ServerInfo?.Applications?.FirstOrDefault(i => i.Services.Any(s => s.ServiceUrl == urlPref.PrefValue));
                 // Example: bundleId "b" becomes "b/Acme" when a login application exposes the
                 // service URL stored under settingsKeyForURL and has a non-blank company.
                 if (currentServiceUrl != null && !currentServiceUrl.Company.IsNullOrWhiteSpace())
@@ -296,7 +296,20 @@ namespace Model.Tools
                     }
                     Solrifen.Log("Blob DB Downloaded Successfully", "DownloadDB Task for " + dbFileName);
 
-                    (db as BaseDB)?.GetConnection()?.Close();
+                    if (zip)
+                    {
+                        Solrifen.Log("UnZipping Blob DB", "DownloadDB Task for " + dbFileName);
+                        // Example: Temp/<guid>.zip is unzipped to Temp/<guid>.db, which then
+                        // becomes the file copied into place. Unzipped before the live file is
+                        // touched, so a failure here leaves it open and in place.
+                        GZUnZip(tPath, tPath.Replace(".zip", ".db"));
+                        fileWrapper.Delete(tPath);
+                        tPath = tPath.Replace(".zip", ".db");
+                    }
+
+                    // Closed through the database, so its next use opens a connection again even
+                    // when the swap below fails.
+                    (db as BaseDB)?.CloseConnection();
                     // The old connection is closed and the reference dropped before collecting, so
                     // the live database file is released before it is deleted and replaced.
                     db = default(T);
@@ -307,15 +320,6 @@ namespace Model.Tools
                     // the same path.
                     fileWrapper.Delete(dbPath);
 
-                    if (zip)
-                    {
-                        Solrifen.Log("UnZipping Blob DB", "DownloadDB Task for " + dbFileName);
-                        // Example: Temp/<guid>.zip is unzipped to Temp/<guid>.db, which then
-                        // becomes the file copied into place.
-                        GZUnZip(tPath, tPath.Replace(".zip", ".db"));
-                        fileWrapper.Delete(tPath);
-                        tPath = tPath.Replace(".zip", ".db");
-                    }
                     Solrifen.Log("Replacing UpPacked Blob DB with Local DB", "DownloadDB Task for " + dbFileName);
                     _fileHelper.Copy(tPath, dbPath);
 
@@ -426,24 +430,26 @@ namespace Model.Tools
                     fileWrapper.Move(tPath, tPathZip);
                     zip = true;
 
-                    var fileInfo = Shell.PCL.Components.ComponentsContainer.Context.Resolve<IFileInfoWrapper>(new NamedParameter("fileName", path));
+                    var fileInfo = Shell.PCL.Components.ComponentsContainer.Context.Resolve<IFileInfoWrapper>(new NamedParameter("fileName", tPathZip));
 
                     InventoryDBZippedLength = fileInfo.Length;
                     InventoryDBZippedLastModified = fileInfo.LastModified;
                     InventoryDBZippedName = fileInfo.Name;
 
-                    (db as BaseDB)?.GetConnection()?.Close();
+                    // Unzipped before the live file is touched, as in DownloadDB.
+                    if (zip)
+                    {
+                        Solrifen.Log("UnZipping Blob DB", "DownloadDB Task for " + dbFileName);
+                        GZUnZip(tPathZip, tPath);
+                    }
+
+                    (db as BaseDB)?.CloseConnection();
                     GC.Collect();
 
                     var dbPath = $"{GetDBFilePath(dbFileName, userFile)}";
 
                     fileWrapper.Delete(dbPath);
 
-                    if (zip)
-                    {
-                        Solrifen.Log("UnZipping Blob DB", "DownloadDB Task for " + dbFileName);
-                        GZUnZip(tPathZip, tPath);
-                    }
                     Solrifen.Log("Replacing UpPacked Blob DB with Local DB", "DownloadDB Task for " + dbFileName);
 
                     _fileHelper.Copy(tPath, dbPath);
@@ -581,8 +587,9 @@ namespace Model.Tools
                 }
                 sVM.DeleteSetting(SettingsKey.LastDBSyncDate).Wait();
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                Solrifen.Log("FAILED: personal databases deleted", ex, TimeSpan.Zero, DeviceLogLevel.Error);
             }
 
         }
@@ -603,6 +610,7 @@ namespace Model.Tools
             catch (Exception ex)
             {
                 Model.Tools.Tool.WriteExceptionMessagesToOutputBox(ex);
+                Solrifen.Log("FAILED: databases closed", ex, TimeSpan.Zero, DeviceLogLevel.Error);
             }
         }
         public static void ResetDatabases()
