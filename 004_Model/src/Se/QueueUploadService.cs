@@ -62,7 +62,7 @@ namespace Model.Se
 		public async Task<Exception> GetQueueAsync()
 		{
 			QueueItems = 
-				Queues.SelectMany(i => i.Load().Result)
+				(await Task.WhenAll(Queues.Select(i => i.Load()))).SelectMany(i => i)
 				.OrderBy(i => i.DateAdded).ToList();
 			AnnounceChanges();
 			return null;

@@ -95,8 +95,8 @@ namespace Model.ViewModels {
 					Languages = new ObservableCollection<Language>(distinctLanguages ?? new List<Language>());
 
 					HideLoadingIndicator();
-				} catch (Exception) {
-					HideLoadingIndicator(false, "");
+				} catch (Exception ex) {
+					HideLoadingIndicator(false, ex.Message);
 				}
 			});
 

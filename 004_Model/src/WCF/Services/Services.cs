@@ -34,7 +34,7 @@ namespace Model.WCF.Services
         {
             SettingsViewModel settingsViewModel = ComponentsContainer.Context.Resolve<SettingsViewModel>();
             Preference connectServiceURLPref = settingsViewModel.GetSettings(SettingsKey.ConnectServiceURL);
-            string orgID = settingsViewModel.GetSettings(SettingsKey.OrginazationsId).PrefValue;
+            string orgID = settingsViewModel.GetSettings(SettingsKey.OrginazationsId)?.PrefValue;
             // A missing or empty URL throws before any client is built, and the message asks the
             // user to re-enroll.
             if (connectServiceURLPref == null || string.IsNullOrEmpty(connectServiceURLPref.PrefValue))
@@ -61,7 +61,7 @@ namespace Model.WCF.Services
         {
             SettingsViewModel settingsViewModel = ComponentsContainer.Context.Resolve<SettingsViewModel>();
             Preference timeMaterialServiceURLPref = settingsViewModel.GetSettings(SettingsKey.TimeMaterialURL);
-            string orgID = settingsViewModel.GetSettings(SettingsKey.OrginazationsId).PrefValue;
+            string orgID = settingsViewModel.GetSettings(SettingsKey.OrginazationsId)?.PrefValue;
             // Same URL check as the connect service, applied to the time and material URL.
             if (timeMaterialServiceURLPref == null || string.IsNullOrEmpty(timeMaterialServiceURLPref.PrefValue))
             {
