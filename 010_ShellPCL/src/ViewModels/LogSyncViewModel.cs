@@ -27,7 +27,9 @@ namespace Shell.PCL.ViewModels
 
         public void GetLogItems()
         {
-            var logs = Solrifen.Logs.ToList().OrderByDescending(l => l.Date);
+            // Copied under the lock that SOLRIFEN takes while it adds to the log.
+            IOrderedEnumerable<DeviceLog> logs;
+            lock (Solrifen.Logs) logs = Solrifen.Logs.ToList().OrderByDescending(l => l.Date);
             IsInitialized = true;
             // Also called from sync progress on a worker thread; the bound list changes on the UI thread.
             Device.BeginInvokeOnMainThread(() => ListOfLogs = new ObservableCollection<DeviceLog>(logs));
