@@ -105,14 +105,12 @@ namespace Elranex.Printing.ServiceCalls.Droid.Services
                     throw new Exception(TranslationService.Translated("Couldn't retrieve image from server data"));
                 }
 
-                bool reduced = false;
                 // Images wider than 576 dots are scaled to 576 keeping the aspect ratio, e.g.
                 // 1152x800 becomes 576x400.
                 if(oImage.Width > 576)
                 {
                     var height = (int)(oImage.Height * 576.0 / oImage.Width);
                     oImage = ScaleImage(oImage, 576, height);
-                    reduced = true;
                 }
 
                 Bitmap cgimg = oImage;
