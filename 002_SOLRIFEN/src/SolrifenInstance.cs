@@ -76,17 +76,17 @@ namespace SOLRIFEN
         //check if the app has a DeviceId and set it
         private void GetDeviceId()
         {
-            var str = _db.GetConnection().Table<Setting>().FirstOrDefault(i => i.Key == "deviceid");
-            if (!string.IsNullOrWhiteSpace(str?.Value))
+            var setting = _db.GetConnection().Table<Setting>().FirstOrDefault(i => i.Key == "deviceid");
+            if (!string.IsNullOrWhiteSpace(setting?.Value))
             {
-                DeviceId = str.Value;
+                DeviceId = setting.Value;
                 return;
             }
-            str=new Setting(){Key = "deviceid"};
+            setting=new Setting(){Key = "deviceid"};
             IPlatform platform = Tools.Instance.Resolve<IPlatform>();
             DeviceId = platform.GetOrCreateDeviceId();
-            str.Value = DeviceId;
-            _db.GetConnection().InsertOrReplace(str);
+            setting.Value = DeviceId;
+            _db.GetConnection().InsertOrReplace(setting);
         }
 
         //Initialization method called at the first (offline) login of the user

@@ -29,7 +29,7 @@ namespace SOLRIFEN.WCF
             {
                 Name = "basicHttpBinding",
                 MaxBufferSize = int.MaxValue,
-                MaxReceivedMessageSize = 2147483647,
+                MaxReceivedMessageSize = int.MaxValue,
                 Security = {Mode = BasicHttpSecurityMode.Transport}
             };
             var timeout = new TimeSpan(0, 1, 0);

@@ -32,13 +32,13 @@ namespace SOLRIFEN.WCF.Services
             // Behaviors is read through reflection and cast to KeyedCollection<Type,
             // IEndpointBehavior>, so behaviors are keyed by their type; the cast throws if the
             // property holds another type.
-            var endpointBehavior = ((KeyedCollection<Type, IEndpointBehavior>)client.Endpoint.GetType().GetTypeInfo().GetDeclaredProperty("Behaviors").GetValue(client.Endpoint));
+            var behaviors = ((KeyedCollection<Type, IEndpointBehavior>)client.Endpoint.GetType().GetTypeInfo().GetDeclaredProperty("Behaviors").GetValue(client.Endpoint));
             // Adding only when absent matters, because a keyed collection rejects a second item
             // with the same type key.
-            if (!endpointBehavior.Contains(typeof(ClientCredentials)))
+            if (!behaviors.Contains(typeof(ClientCredentials)))
             {
                 var cred = new ClientCredentials();
-                endpointBehavior.Add(cred);
+                behaviors.Add(cred);
             }
             return client;
         }
@@ -61,7 +61,7 @@ namespace SOLRIFEN.WCF.Services
         {
             if (disposing)
             {
-                ((IDisposable)InnerChannel)?.Dispose();
+                InnerChannel?.Dispose();
             }
         }
 
