@@ -84,34 +84,34 @@ namespace Model.Tools
         /// </summary>
         public static string AllowOnlyDigits(string text, int length, bool allowDouble, bool deleteZeroFromStart = false)
         {
-            var x = text;
+            var newText = text;
             var c = text.ToCharArray();
             var cLast = c.Length > 0 ? c[c.Length - 1] : default(char);
 
             if (deleteZeroFromStart)
-                x = RemoveBeginningZero(x);
+                newText = RemoveBeginningZero(newText);
 
             if (!allowDouble)
             {
-                if (x.Length > 0 && !char.IsDigit(cLast))
+                if (newText.Length > 0 && !char.IsDigit(cLast))
                 {
-                    x = x.Substring(0, x.Length - 1);
+                    newText = newText.Substring(0, newText.Length - 1);
                 }
             }
             else
             {
-                if (x.Length > 0 && !char.IsDigit(cLast) && !char.IsPunctuation(cLast))
+                if (newText.Length > 0 && !char.IsDigit(cLast) && !char.IsPunctuation(cLast))
                 {
-                    x = x.Substring(0, x.Length - 1);
+                    newText = newText.Substring(0, newText.Length - 1);
                 }
             }
 
-            if (length != 0 && x.Length > length)
+            if (length != 0 && newText.Length > length)
             {
-                x = x.Substring(0, length);
+                newText = newText.Substring(0, length);
             }
 
-            return x;
+            return newText;
         }
 
         /// <summary>
@@ -288,11 +288,11 @@ namespace Model.Tools
                 {
                     // DownloadBlob returns its exception instead of throwing it. It is rethrown
                     // here so the catch logs it and reports failure to the callback.
-                    var dat = await worker.DownloadBlob(dURL, tPath, false);
-                    if (dat != null)
+                    var downloadError = await worker.DownloadBlob(dURL, tPath, false);
+                    if (downloadError != null)
                     {
-                        Solrifen.Log("Error while Downloading Blob DB", "DownloadDB Task for " + dbFileName + "\n " + dat.ToString());
-                        throw dat;
+                        Solrifen.Log("Error while Downloading Blob DB", "DownloadDB Task for " + dbFileName + "\n " + downloadError.ToString());
+                        throw downloadError;
                     }
                     Solrifen.Log("Blob DB Downloaded Successfully", "DownloadDB Task for " + dbFileName);
 
@@ -408,20 +408,20 @@ namespace Model.Tools
 
                 if (ignoreDate || blobChanged)
                 {
-                    Exception dat = null;
+                    Exception downloadError = null;
                     if (progressChanged != null)
                     {
-                        dat = await worker.DownloadBlob(sourceFileUri, tPath, progressChanged, false);
+                        downloadError = await worker.DownloadBlob(sourceFileUri, tPath, progressChanged, false);
                     }
                     else
                     {
-                        dat = await worker.DownloadBlob(sourceFileUri, tPath, false);
+                        downloadError = await worker.DownloadBlob(sourceFileUri, tPath, false);
                     }
 
-                    if (dat != null)
+                    if (downloadError != null)
                     {
-                        Solrifen.Log("Error while Downloading Blob DB", "DownloadDB Task for " + dbFileName + "\n " + dat.ToString());
-                        throw dat;
+                        Solrifen.Log("Error while Downloading Blob DB", "DownloadDB Task for " + dbFileName + "\n " + downloadError.ToString());
+                        throw downloadError;
                     }
                     Solrifen.Log("Blob DB Downloaded Successfully", "DownloadDB Task for " + dbFileName);
 
@@ -630,13 +630,13 @@ namespace Model.Tools
         /// </summary>
         public static double HaversineInKM(double lat1, double long1, double lat2, double long2)
         {
-            var d = (long2 - long1) * (Math.PI / 180.0);
+            var d = (long2 - long1) * Util.D2r;
 
-            var num1 = Math.Pow(Math.Sin((lat2 - lat1) * (Math.PI / 180.0) / 2d), 2d) + Math.Cos(lat1 * (Math.PI / 180.0)) * Math.Cos(lat2 * (Math.PI / 180.0)) * Math.Pow(Math.Sin(d / 2.0), 2.0);
+            var haversine = Math.Pow(Math.Sin((lat2 - lat1) * Util.D2r / 2d), 2d) + Math.Cos(lat1 * Util.D2r) * Math.Cos(lat2 * Util.D2r) * Math.Pow(Math.Sin(d / 2.0), 2.0);
 
-            var num2 = 2 * Math.Atan2(Math.Sqrt(num1), Math.Sqrt((1.0 - num1)));
+            var centralAngle = 2 * Math.Atan2(Math.Sqrt(haversine), Math.Sqrt((1.0 - haversine)));
 
-            return 6378.137 * num2;
+            return Util.EquatorialEarthRadius * centralAngle;
         }
 
         public static DeviceLog SelectedLog { get; set; }

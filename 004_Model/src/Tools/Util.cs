@@ -70,7 +70,7 @@ namespace Model.Tools
                 else {
                     // A network interface alone is not enough: the host must answer on port 80
                     // within 3000 ms.
-                    OnlineStatus = await Plugin.Connectivity.CrossConnectivity.Current.IsRemoteReachable("google.com", 80, 3000);
+                    OnlineStatus = await Plugin.Connectivity.CrossConnectivity.Current.IsRemoteReachable("google.com", 80, Constants.OnlineCheckTimeout);
                     
                 }
                 return OnlineStatus;

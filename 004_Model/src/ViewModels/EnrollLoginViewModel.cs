@@ -102,30 +102,30 @@ namespace Model.ViewModels {
         }
 
         public void Enroll(string enrollmentKey, string description) {
-			Exception _ = null;
+			Exception exceptionThrown = null;
 			EnrollmentResult result = null;
 
 			var solrifenInit = Shell.PCL.Components.ComponentsContainer.Context.Resolve<ISolrifenInitializer>();
 			solrifenInit.Initialize(enrollmentKey);
 			if (string.IsNullOrEmpty(enrollmentKey)) {
-				_ = new Exception("The enrollment key is empty.");
+				exceptionThrown = new Exception("The enrollment key is empty.");
 			} else if (Tool.IsOnline(false)) {
 				var client = GetDefaultEnrollmentServiceClient();
 
 				IsEnrolling = true;
-				try { result = client.EnrollDevice(enrollmentKey); } catch (Exception ex) { _ = ex; }
+				try { result = client.EnrollDevice(enrollmentKey); } catch (Exception ex) { exceptionThrown = ex; }
 			} else {
 				var el = settingsViewModel.GetSettingsValue(SettingsKey.EnrollmentKey);
 				if (string.IsNullOrEmpty(el)) {
-					_ = new Exception("Your device seem to not have an available internet connection at the moment. Please try again later.");
+					exceptionThrown = new Exception("Your device seem to not have an available internet connection at the moment. Please try again later.");
 				} else if (el != enrollmentKey) {
-					_ = new Exception("Invalid enrollment key.");
+					exceptionThrown = new Exception("Invalid enrollment key.");
 				}
 			}
 
 			IsEnrolling = false;
 
-			if (_ == null && result != null) {
+			if (exceptionThrown == null && result != null) {
 				ClearAllServicesUrl();
 				ClearOldSettings();
 				foreach (ElranexServiceInfo service in result.Services) {
@@ -140,13 +140,13 @@ namespace Model.ViewModels {
 				SaveEnrollment(enrollmentKey, description);
 
 				Directory.CreateDirectory(Path.Combine(Tool.InternalDocumentsPath, enrollmentKey));
-			} else if (_ != null) {
+			} else if (exceptionThrown != null) {
 				// Offline with the stored key there is neither error nor result: the enrollment is kept.
 				Unenroll().Wait();
             }
 
 			if (OnEnrollCompleted != null)
-				OnEnrollCompleted(result, _);
+				OnEnrollCompleted(result, exceptionThrown);
 		}
 
         public void SaveEnrollment(string enrollment, string desc) {

@@ -320,12 +320,11 @@ namespace Model.WCF.Services
             }
 
             string requestString = GetGeocodeUri(mapItem);
-            LocationHolder locationHolder = await Task<LocationHolder>.Run(() =>
+            LocationHolder location = await Task<LocationHolder>.Run(() =>
             {
                 return db.GetConnection().Table<LocationHolder>().Where(i => i.RequestString == requestString).FirstOrDefault();
             });
 
-            LocationHolder location = locationHolder;
             if (location == null)
             {
                 location = new LocationHolder();
