@@ -113,10 +113,9 @@ namespace Elranex.Printing.ServiceCalls.Droid.Services
                     oImage = ScaleImage(oImage, 576, height);
                 }
 
-                Bitmap cgimg = oImage;
-                int imageWidth = cgimg.Width > 576 ? 576 : cgimg.Width;
+                int imageWidth = oImage.Width > 576 ? 576 : oImage.Width;
                 // Scaled or not, the image is stored with its own height.
-                int imageHeight = cgimg.Height;
+                int imageHeight = oImage.Height;
                 var task = Task.Factory.StartNew(() =>
                 {
                     // The connection may have dropped between calls, so it and the printer on it
@@ -129,7 +128,7 @@ namespace Elranex.Printing.ServiceCalls.Droid.Services
                         _printer = ZebraPrinterFactory.Current.GetInstance(PrinterLanguage.ZPL, _connection);
                     }
                    
-                    ((IGraphicsUtil)_printer).StoreImage("R:RECEIPT.GRF", cgimg, imageWidth, imageHeight);
+                    ((IGraphicsUtil)_printer).StoreImage("R:RECEIPT.GRF", oImage, imageWidth, imageHeight);
                     _connection.Write(GetBytes($"^XA^POI^XGR:RECEIPT.GRF^FS^PQ{copies}^XZ"));
                     _connection.Write(GetBytes("^XA^IDR:RECEIPT.GRF^FS^XZ"));
                 });
