@@ -305,9 +305,8 @@ namespace RalmeRex.Printers.BusinessLogic
         /// The discovered address becomes the Id, the Name and the IP address. Port is not set
         /// here.
         /// </summary>
-        private void DiscoveryHandler_OnFoundPrinter(object sender, IDiscoveredPrinter discoveredPrinter)
+        private void DiscoveryHandler_OnFoundPrinter(object sender, IDiscoveredPrinter printer)
         {
-            IDiscoveredPrinter printer = discoveredPrinter;
             if (printer == null) return;
 
             // Skips an address already in the list, so each address appears once.
@@ -458,12 +457,12 @@ namespace RalmeRex.Printers.BusinessLogic
             // The stored type is compared by enum name, as written by SaveDefaultPrinter.
             if (pType.PrefValue == LocalPrinterType.ElranexServer.ToString())
             {
-                var tt = await _setVM.GetSettingsAsync(SettingsKey.DefaultPrinter);
-                if (tt == null || tt.PrefValue.IsNullOrWhiteSpace())
+                var defaultPrinter = await _setVM.GetSettingsAsync(SettingsKey.DefaultPrinter);
+                if (defaultPrinter == null || defaultPrinter.PrefValue.IsNullOrWhiteSpace())
                     throw new Exception("No Server printer name set".Translated());
 
                 _sb.AppendLine("3. Executing as server print. Time: " + _glWatch.Elapsed.ToString());
-                _prntServ.ExecuteReportToPrinter(tt.PrefValue, rep, copies);
+                _prntServ.ExecuteReportToPrinter(defaultPrinter.PrefValue, rep, copies);
                 PrintDataSent?.Invoke("", true);
                 PrintingFinished?.Invoke(string.Empty, true);
 
@@ -583,26 +582,26 @@ namespace RalmeRex.Printers.BusinessLogic
             if (rep.Parameters == null)
                 throw new NullReferenceException("Report parameters were not found".Translated());
 
-            var parm = rep.Parameters.FirstOrDefault(i => i.Name.Equals("ItemId", StringComparison.CurrentCultureIgnoreCase));
-            var parm2 = rep.Parameters.FirstOrDefault(i => i.Name.Equals("ColourId", StringComparison.CurrentCultureIgnoreCase));
-            var parm3 = rep.Parameters.FirstOrDefault(i => i.Name.Equals("SizeId", StringComparison.CurrentCultureIgnoreCase));
-            var parm4 = rep.Parameters.FirstOrDefault(i => i.Name.Equals("ConfigId", StringComparison.CurrentCultureIgnoreCase));
-            if (parm == null)
+            var itemIdParm = rep.Parameters.FirstOrDefault(i => i.Name.Equals("ItemId", StringComparison.CurrentCultureIgnoreCase));
+            var colourIdParm = rep.Parameters.FirstOrDefault(i => i.Name.Equals("ColourId", StringComparison.CurrentCultureIgnoreCase));
+            var sizeIdParm = rep.Parameters.FirstOrDefault(i => i.Name.Equals("SizeId", StringComparison.CurrentCultureIgnoreCase));
+            var configIdParm = rep.Parameters.FirstOrDefault(i => i.Name.Equals("ConfigId", StringComparison.CurrentCultureIgnoreCase));
+            if (itemIdParm == null)
                 throw new ArgumentNullException("Paramenter 'ItemId' is not found on the selected report".Translated());
 
-            if (parm2 == null)
+            if (colourIdParm == null)
                 throw new ArgumentNullException("Paramenter 'ColourId' is not found on the selected report".Translated());
 
-            if (parm3 == null)
+            if (sizeIdParm == null)
                 throw new ArgumentNullException("Paramenter 'SizeId' is not found on the selected report".Translated());
 
-            if (parm4 == null)
+            if (configIdParm == null)
                 throw new ArgumentNullException("Paramenter 'ConfigId' is not found on the selected report".Translated());
 
-            parm.Value = itemId;
-            parm2.Value = colourId;
-            parm3.Value = sizeId;
-            parm4.Value = configId;
+            itemIdParm.Value = itemId;
+            colourIdParm.Value = colourId;
+            sizeIdParm.Value = sizeId;
+            configIdParm.Value = configId;
             return rep;
         }
         #endregion
@@ -637,22 +636,22 @@ namespace RalmeRex.Printers.BusinessLogic
             if (rep.Parameters == null)
                 throw new NullReferenceException("Report parameters were not found".Translated());
 
-            var parm = rep.Parameters.FirstOrDefault(i => i.Name.Equals("BarcodeId", StringComparison.CurrentCultureIgnoreCase));
-            var parm2 = rep.Parameters.FirstOrDefault(i => i.Name.Equals("RecId", StringComparison.CurrentCultureIgnoreCase));
-            var parm3 = rep.Parameters.FirstOrDefault(i => i.Name.Equals("Qty", StringComparison.CurrentCultureIgnoreCase));
-            if (parm == null)
+            var barcodeIdParm = rep.Parameters.FirstOrDefault(i => i.Name.Equals("BarcodeId", StringComparison.CurrentCultureIgnoreCase));
+            var recIdParm = rep.Parameters.FirstOrDefault(i => i.Name.Equals("RecId", StringComparison.CurrentCultureIgnoreCase));
+            var qtyParm = rep.Parameters.FirstOrDefault(i => i.Name.Equals("Qty", StringComparison.CurrentCultureIgnoreCase));
+            if (barcodeIdParm == null)
                 throw new ArgumentNullException("Paramenter 'BarcodeId' is not found on the selected report".Translated());
 
-            if (parm2 == null)
+            if (recIdParm == null)
                 throw new ArgumentNullException("Paramenter 'RecId' is not found on the selected report".Translated());
 
-            if (parm3 == null)
+            if (qtyParm == null)
                 throw new ArgumentNullException("Paramenter 'Qty' is not found on the selected report".Translated());
 
-            parm.Value = barcode;
-            parm2.Value = recId;
+            barcodeIdParm.Value = barcode;
+            recIdParm.Value = recId;
             // Qty is assigned as the double itself, while the other values are strings.
-            parm3.Value = qty;
+            qtyParm.Value = qty;
             return rep;
         }
 
@@ -716,16 +715,16 @@ namespace RalmeRex.Printers.BusinessLogic
             if (rep.Parameters == null)
                 throw new NullReferenceException("Report parameters were not found".Translated());
 
-            var parm = rep.Parameters.FirstOrDefault(i => i.Name.Equals("ItemId", StringComparison.CurrentCultureIgnoreCase));
-            var parm2 = rep.Parameters.FirstOrDefault(i => i.Name.Equals("BatchId", StringComparison.CurrentCultureIgnoreCase));
-            if (parm == null)
+            var itemIdParm = rep.Parameters.FirstOrDefault(i => i.Name.Equals("ItemId", StringComparison.CurrentCultureIgnoreCase));
+            var batchIdParm = rep.Parameters.FirstOrDefault(i => i.Name.Equals("BatchId", StringComparison.CurrentCultureIgnoreCase));
+            if (itemIdParm == null)
                 throw new ArgumentNullException("Paramenter 'ItemId' is not found on the selected report".Translated());
 
-            if (parm2 == null)
+            if (batchIdParm == null)
                 throw new ArgumentNullException("Paramenter 'BatchId' is not found on the selected report".Translated());
 
-            parm.Value = itemId;
-            parm2.Value = batchId;
+            itemIdParm.Value = itemId;
+            batchIdParm.Value = batchId;
             return rep;
         }
 
