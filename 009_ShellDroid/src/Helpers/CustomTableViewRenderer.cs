@@ -48,7 +48,7 @@ namespace Shell.Droid.Helpers
             txtView.TextSize = 20;
 
             // Change backround
-            ((Android.Views.ViewGroup)cellRow).GetChildAt(1).SetBackgroundColor(Xamarin.Forms.Color.FromHex("#f5f5f5").ToAndroid());
+            cellRow.GetChildAt(1).SetBackgroundColor(Xamarin.Forms.Color.FromHex("#f5f5f5").ToAndroid());
 
             return cellView;
         }

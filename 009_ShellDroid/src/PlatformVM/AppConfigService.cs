@@ -55,9 +55,8 @@ namespace Shell.Droid.PlatformVM {
 		void DeserializeAppConfig()
 		{
 			ApplicationConfigurationInfo applicationConfiguration = null;
-			String fixedString = _configXml;
 			string documentsPath = iUtil.DocumentsPath; // Documents folder
-			string path = Path.Combine(documentsPath, "Config", fixedString);
+			string path = Path.Combine(documentsPath, "Config", _configXml);
 			if (File.Exists(path)) {
 				// The file is read as text and turned back into UTF-8 bytes so
 				// DataContractSerializer can read it from a stream.
