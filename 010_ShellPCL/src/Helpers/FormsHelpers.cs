@@ -33,7 +33,6 @@ namespace Shell.PCL.Helpers
             var pages = _pages.Where(p => p.GetType().FullName == type.FullName).ToList();
             foreach (var c in pages)
             {
-                var _p = _pages.FirstOrDefault(p => p.GetType().FullName == type.FullName);
                 // A cached page matches when its own dashboard is the one of the item's menu title.
                 if (c.Dashboard?.DashboardName == item.MenuTitle)
                 {

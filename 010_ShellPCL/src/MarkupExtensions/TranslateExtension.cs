@@ -17,10 +17,7 @@ namespace Shell.PCL.MarkupExtensions
             // A missing key yields an empty string instead of null, so bound text is never null.
             if (Text == null)
                 return string.Empty;
-            string tran = Text;
-            tran = TranslationService.Translated(tran);
-
-            return tran;
+            return TranslationService.Translated(Text);
         }
     }
 

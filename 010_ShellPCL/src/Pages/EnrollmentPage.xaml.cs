@@ -23,7 +23,6 @@ namespace Shell.PCL.Pages
         public EnrollmentPage()
         {
             InitializeComponent();
-            var x = imgLogo;
             _platform = ComponentsContainer.Context.Resolve<IPlatform>();
             enrollLoginViewModel = ComponentsContainer.Context.Resolve<EnrollLoginViewModel>();
             _setVm = ComponentsContainer.Context.Resolve<SettingsViewModel>();

@@ -88,9 +88,9 @@ namespace Shell.PCL.Pages
         /// </summary>
         public async Task DeleteUserPref()
         {
-            await _setVm.DeleteUserStringPref("_internal_.username");
-            await _setVm.DeleteUserBoolPref("_internal_.remember");
-            await _setVm.DeleteUserStringPref("_internal_.password");
+            await _setVm.DeleteUserStringPref(Constants.Username_setting);
+            await _setVm.DeleteUserBoolPref(Constants.Remember_setting);
+            await _setVm.DeleteUserStringPref(Constants.Password_setting);
         }
 
         private void ShowSpinner()

@@ -125,12 +125,12 @@ namespace Shell.PCL.Pages
 			{
 				try
 				{
-					Type n = ((NavigationPage)Detail).CurrentPage.GetType();
+					Type pageType = ((NavigationPage)Detail).CurrentPage.GetType();
 					// On the desktop the press does nothing.
-					if (!n.Name.Contains("DesktopView"))
+					if (!pageType.Name.Contains("DesktopView"))
 					{
 						// Menu pages return to the desktop instead of popping their stack.
-						if (IsDrawerItem(n.Name))
+						if (IsDrawerItem(pageType.Name))
 						{
 							ShowDesktop();
 						}

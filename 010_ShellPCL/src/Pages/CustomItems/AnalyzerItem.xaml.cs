@@ -13,18 +13,18 @@ namespace Shell.PCL.Pages.CustomItems
 {
     public partial class AnalyzerItem
     {
-        private HomeMenuItem pa;
+        private HomeMenuItem module;
         private MenuBusinessLogic dscVm;
         public HomeMenuItem Module
         {
-            get { return pa; }
+            get { return module; }
             set
             {
                 // No change notification is raised when the same item is set again.
-                if (Equals(pa, value))
+                if (Equals(module, value))
                     return;
 
-                pa = value;
+                module = value;
                 OnPropertyChanged("Module");
             }
         }
@@ -52,9 +52,9 @@ namespace Shell.PCL.Pages.CustomItems
            // than from any stored item.
            Module = new HomeMenuItem("Analyzer", di.DashboardName, di.Name, mSwitch.IsToggled)
             {
-                DesktopIconPath = "chart_barBig.png",
+                DesktopIconPath = Constants.AnalyzerDesktopIconPath,
                 ModuleIcon = "home.png",
-                MenuIcon = "chart_bar.png"
+                MenuIcon = Constants.AnalyzerMenuIconPath
             };
             dscVm.SetDashboardIsPinned(Module, Module.Pinned);
         }

@@ -7,7 +7,7 @@ namespace Shell.PCL.Pages.CustomItems
 {
     public partial class MenuItemViewCell : ViewCell
     {
-        private MyMasterDetailPage pd;
+        private MyMasterDetailPage host;
         private Label label;
         private string path;
         private Image myImage;
@@ -32,15 +32,15 @@ namespace Shell.PCL.Pages.CustomItems
 
         public MyMasterDetailPage Host
         {
-            get => pd;
+            get => host;
             set
             {
-                if (object.Equals(pd, value))
+                if (object.Equals(host, value))
                 {
                     return;
                 }
 
-                pd = value;
+                host = value;
 
                 OnPropertyChanged(nameof(Host));
             }

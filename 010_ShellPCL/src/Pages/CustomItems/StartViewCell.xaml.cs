@@ -11,7 +11,7 @@ namespace Shell.PCL.Pages.CustomItems
         private string path;
         private bool IsEmpty;
         private Color itemBorderColor;
-        private HomeMenuItem pu;
+        private HomeMenuItem menuItem;
 
 
         public StartViewCell()
@@ -56,15 +56,15 @@ namespace Shell.PCL.Pages.CustomItems
 
         public HomeMenuItem MenuItem
         {
-            get => pu;
+            get => menuItem;
             private set
             {
-                if (object.Equals(pu, value))
+                if (object.Equals(menuItem, value))
                 {
                     return;
                 }
 
-                pu = value;
+                menuItem = value;
 
                 OnPropertyChanged(nameof(MenuItem));
             }
