@@ -62,7 +62,7 @@ namespace XF.QuickCount
             {
                 var syncService = ComponentsContainer.Context.Resolve<SynchronizeService>();
                 var wmsLocationBusinessLogic = ComponentsContainer.Context.Resolve<WmsLocationBusinessLogic>();
-                var zebraPrintingBusinessLogic = ComponentsContainer.Context.Resolve<PrintingPreferencesBusinessLogic>();
+                var printingPreferencesBusinessLogic = ComponentsContainer.Context.Resolve<PrintingPreferencesBusinessLogic>();
 
                 var wmsLocationsUnit = new SyncUnit  { Name = TranslationService.Translated("Syncing WMSLocations Started") };
                 wmsLocationsUnit.ActionToExecute = wmsLocationBusinessLogic.StartSyncLocations;
@@ -70,7 +70,7 @@ namespace XF.QuickCount
                 syncService.SyncUnits.Add(wmsLocationsUnit);
 
                 var printingUnit = new SyncUnit() { Name = TranslationService.Translated("Syncing Printing") };
-                printingUnit.ActionToExecute = zebraPrintingBusinessLogic.StartInitializationTask;
+                printingUnit.ActionToExecute = printingPreferencesBusinessLogic.StartInitializationTask;
                 printingUnit.IgnoreDate = false;
                 syncService.SyncUnits.Add(printingUnit);
             }

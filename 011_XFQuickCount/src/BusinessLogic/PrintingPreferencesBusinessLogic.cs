@@ -53,7 +53,7 @@ namespace XF.QuickCount.BusinessLogic
 		/// preferences are applied last so they overwrite the defaults. Failures of each step are
 		/// gathered into one AggregateException rather than stopping the others.
 		/// </summary>
-		public async Task<Exception> Init(bool arg)
+		public async Task<Exception> Init(bool ignoreDate)
         {
 	        try
 	        {
@@ -226,11 +226,11 @@ namespace XF.QuickCount.BusinessLogic
 
 			    printingDialogsPreferencesBusinessLogic.Preferences = new List<PrintingDialogPref>();
 
-			    var printingPreferenceKeyValues = Enum.GetValues(typeof(PrintingDialogsPreferences));
-			    foreach (var printPrefKey in printingPreferenceKeyValues)
+			    var dialogPreferenceValues = Enum.GetValues(typeof(PrintingDialogsPreferences));
+			    foreach (var dialogPreference in dialogPreferenceValues)
 			    {
 				    printingDialogsPreferencesBusinessLogic.Preferences.Add(
-					    new PrintingDialogPref { Name = printPrefKey.ToString(), Show = false });
+					    new PrintingDialogPref { Name = dialogPreference.ToString(), Show = false });
 			    }
 			    return null;
 		    }
@@ -287,8 +287,8 @@ namespace XF.QuickCount.BusinessLogic
 
 				// Update returns the number of rows changed; 0 means the preference was never
 				// stored, so it is inserted instead.
-				var num = await Task.Run<int>(() => _db.GetConnection().Update(userPreferredPrinter));
-				if (num <= 0)
+				var updatedRows = await Task.Run<int>(() => _db.GetConnection().Update(userPreferredPrinter));
+				if (updatedRows <= 0)
 				{
 					await Task.Run<int>(() => _db.GetConnection().Insert(userPreferredPrinter));
 				}

@@ -77,7 +77,7 @@ namespace XF.QuickCount.BusinessLogic
 			return null;
 		}
 
-		public async Task<Exception> SyncLocations(bool arg)
+		public async Task<Exception> SyncLocations(bool ignoreDate)
 		{
 			try
 			{
@@ -88,7 +88,7 @@ namespace XF.QuickCount.BusinessLogic
 				var app = DeviceApp.FromInterface(SOLRIFEN.Tools.Instance.Resolve<SOLRIFEN.Model.Interafces.IPlatform>().GetAppInfo());
 
 				var exception = await Tool.DownloadDB<InventoryDb>(
-					arg,
+					ignoreDate,
 					Constants.InventoryServerFileName,
 					app.BundleId,
 					false,

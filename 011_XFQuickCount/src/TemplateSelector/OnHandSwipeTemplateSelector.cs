@@ -6,11 +6,11 @@ namespace XF.QuickCount.TemplateSelector
     public class OnHandSwipeTemplateSelector : DataTemplateSelector
     {
         public DataTemplate InfoTemplate { get; set; }
-        public DataTemplate ff { get; set; }
+        public DataTemplate EmptyTemplate { get; set; }
 
         public OnHandSwipeTemplateSelector()
         {
-            ff = new DataTemplate();
+            EmptyTemplate = new DataTemplate();
         }
 
         protected override DataTemplate OnSelectTemplate(object item, BindableObject container)

@@ -138,8 +138,8 @@ namespace XF.QuickCount.Utils.Converters
                     // RegionInfo.CurrentRegion, the current culture's region, gives the currency
                     // symbol; a price of 12.5 under a region whose symbol is EUR gives " (12.5
                     // EUR)". A price of zero or less adds no label.
-                    var cultureInfo = RegionInfo.CurrentRegion;
-                var priceLabel = itemDim.Price > 0 ? " (" + itemDim.Price.ToString() + " " + cultureInfo.ISOCurrencySymbol + ")" : "";
+                    var region = RegionInfo.CurrentRegion;
+                var priceLabel = itemDim.Price > 0 ? " (" + itemDim.Price.ToString() + " " + region.ISOCurrencySymbol + ")" : "";
                 var statusLabel = !Util.IsNullOrWhiteSpace(itemDim.Status) ? "\n" + TranslationService.Translated("Status ") + itemDim.Status : "";
                 var list = new List<TableViewItem>();
                 // The right-hand detail prefers the unit; without a unit it shows the default pick
@@ -255,8 +255,8 @@ namespace XF.QuickCount.Utils.Converters
             var list = new List<TableViewItem>();
             if (item != null)
             {
-                var cultureInfo = RegionInfo.CurrentRegion;
-                var priceLabel = item.Price > 0 ? " (" + item.Price.ToString() + " " + cultureInfo.ISOCurrencySymbol + ")" : "";
+                var region = RegionInfo.CurrentRegion;
+                var priceLabel = item.Price > 0 ? " (" + item.Price.ToString() + " " + region.ISOCurrencySymbol + ")" : "";
                 var itemSec = new TableViewItem(item.ItemName, item.ItemId + priceLabel, Icon_Inventory_Item, item, "Item", "Item", item.UnitId, !Util.IsNullOrWhiteSpace(item.UnitId));
                 if (item.Image != null && item.Image.Length > 0)
                 {

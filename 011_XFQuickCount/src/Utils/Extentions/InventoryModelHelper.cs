@@ -95,7 +95,7 @@ namespace XF.QuickCount.Utils.Extentions
             {
                 var wcfInventoryClientSvc = ComponentsContainer.Context.Resolve<WcfInventoryClient>().CreateInventoryService();
                 item.Serials = wcfInventoryClientSvc.GetSerialLookUp(item.ItemId);
-                var batchLookup = item.Serials.FirstOrDefault(i => i.InventSerialId == item.SerialId);
+                var serialLookup = item.Serials.FirstOrDefault(i => i.InventSerialId == item.SerialId);
                 // The serial id itself is returned; the call only refreshes item.Serials.
                 result = item.SerialId;
             }

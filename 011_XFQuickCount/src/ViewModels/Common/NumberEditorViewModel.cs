@@ -144,7 +144,7 @@ namespace XF.QuickCount.ViewModels.Common
             }
         }
 
-        public bool IsNumberEditorOkBtnAbove { get => AppConfig.GetConfigValue<bool>("IsNumberEditorOkBtnAbove", default(ConfigKeyType), false); }
+        public bool IsNumberEditorOkBtnAbove { get => AppConfig.GetConfigValue<bool>("IsNumberEditorOkBtnAbove", ConfigKeyType.Boolean, false); }
 
         public ICommand SaveQtyCommand
         {
@@ -247,8 +247,7 @@ namespace XF.QuickCount.ViewModels.Common
             // are refused here.
             if (NumberConstraints.HasFlag(NumberConstraints.AllowSendZero) || this.Number > 0)
             {
-                string text = NumberText;
-                HandleNumberEntered(text);
+                HandleNumberEntered(NumberText);
             }
             else
             {

@@ -85,10 +85,10 @@ namespace XF.QuickCount.ViewModels.Common
             {
                 if (header.Count() > 0)
                 {
-                    var outletLinesGroup = new LinesGroup<ObjectChooserSectionItem>();
-                    outletLinesGroup.AddRange(header.ToList());
-                    outletLinesGroup.Heading = header.Key;
-                    lstGroups.Add(outletLinesGroup);
+                    var linesGroup = new LinesGroup<ObjectChooserSectionItem>();
+                    linesGroup.AddRange(header.ToList());
+                    linesGroup.Heading = header.Key;
+                    lstGroups.Add(linesGroup);
                 }
             }
 

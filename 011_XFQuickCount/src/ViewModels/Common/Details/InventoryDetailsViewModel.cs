@@ -50,8 +50,8 @@ namespace XF.QuickCount.ViewModels.Common.Details
         /// shows the placeholder file.
         /// </summary>
         public ImageSource DisplayImage =>
-            ((inventdimcontainer)Item)?.Image?.Length > 0
-                ? ImageSource.FromStream(() => new MemoryStream(((inventdimcontainer)Item).Image))
+            Item?.Image?.Length > 0
+                ? ImageSource.FromStream(() => new MemoryStream(Item.Image))
                 : ImageSource.FromFile("item_placeholder.png");
 
         ObservableCollection<LinesGroup<TableViewItem>> itemsListGroups;
@@ -796,10 +796,10 @@ namespace XF.QuickCount.ViewModels.Common.Details
             // shared object chooser. Both routes report the pick through HandleObjSelected.
             if (list != null && item.Subtitle.Contains(Constants.BatchesTitle))
             {
-                var his = new Action<ObjChooserItem>(onObjSelected);
+                var onSelected = new Action<ObjChooserItem>(onObjSelected);
                 Device.BeginInvokeOnMainThread(() =>
                 {
-                    _vmManager.PushNav<BatchSelectionViewModel>(list, his, Item);
+                    _vmManager.PushNav<BatchSelectionViewModel>(list, onSelected, Item);
                 });
             }
             else
