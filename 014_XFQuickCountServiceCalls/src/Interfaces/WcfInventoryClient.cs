@@ -21,8 +21,8 @@ namespace XF.QuickCount.ServiceCalls.Interfaces {
                 return _service;
             }
 
-            var ivm = ComponentsContainer.Context.Resolve<SettingsViewModel>();
-            var address = ivm.GetSettings(SettingsKey.InventoryWcfService);
+            var settingsViewModel = ComponentsContainer.Context.Resolve<SettingsViewModel>();
+            var address = settingsViewModel.GetSettings(SettingsKey.InventoryWcfService);
             // A missing setting and an empty address both fail here, before any client is built.
             if (string.IsNullOrEmpty(address?.PrefValue)) {
                 throw new ArgumentNullException("We couldn't find a URL for " + SettingsKey.InventoryWcfService.ToString() + ".\nYou might need to reenroll.");
