@@ -2,7 +2,7 @@ using System.Linq;
 using SOLRIFEN.WCF.Tools;
 using Model.WCF;
 using Model.WCF.Helpers;
-using ElranexEndpointBehavior = SOLRIFEN.WCF.Tools.ElranexEndpointBehavior; // 004 has one too; SOLRIFEN's carries the SOLRIFEN header
+using ElranexEndpointBehavior = SOLRIFEN.WCF.Tools.ElranexEndpointBehavior; // Model.WCF.Helpers has one too; SOLRIFEN's carries the SOLRIFEN header
 using XF.QuickCount.ServiceCalls.Droid.Service;
 using XF.QuickCount.ServiceCalls.Interfaces;
 using ServiceModel = System.ServiceModel;
