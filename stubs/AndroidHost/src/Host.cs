@@ -193,7 +193,7 @@ namespace StandIn.AndroidHost
         }
 
         // The hardware scanner: a Honeywell engine reads through its SDK; otherwise the scanner broadcasts the barcode,
-        // as the generic wedge (CyteNo: the action is also the extra's name) and as DataWedge (016 ZebraEMDK) do;
+        // as the generic wedge (CyteNo: the action is also the extra's name) and as DataWedge (ZebraEMDK) do;
         // only the receivers the app registered get it.
         static void Scan(string barcode)
         {
